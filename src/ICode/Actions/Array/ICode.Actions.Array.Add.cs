@@ -1,0 +1,29 @@
+using ICode.Reflection;
+
+namespace ICode.Actions.Array
+{
+	[System.Serializable]
+    [Tooltip("Add a new item of type to the array.")]
+    [CategoryAttribute(Category.Array)]
+    public class Add : ArrayAction
+    {
+		[ParameterType]
+		public FsmVariable variable;
+	
+		public Add(){}
+		
+		public override void OnEnter()
+		{
+			base.OnEnter();
+			
+			var values = array.Value;
+			
+			// The array returned by ArrayUtility.Add holds the new item and replaces array.Value.
+			values = ArrayUtility.Add(values, variable.GetValue());
+			
+			array.Value = values;
+			
+			Finish();
+		}
+	}
+}
