@@ -34,6 +34,15 @@ public class MapController : MonoBehaviour {
 	int longWayIndex = 0;
 
 	Transform mapObject;
+	public int startWayCount = 3;
+
+	// Lays the first pieces when the level starts; each piece's groundDestroyer then chains the next.
+	void Start () {
+		for (int i = 0; i < startWayCount; i++) {
+			CreateNewWay (MapType.NormalMap);
+		}
+		CreateNewWay (MapType.LongMap);
+	}
 	
 	/// <summary>
 	/// A BossMap piece is placed once and mapType is then switched to NormalMap, so the LongMap
