@@ -149,7 +149,7 @@ namespace MinesEvader
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("MineTick");
                 // Invoke takes the method name as a string, so renaming DelayDestroy stops it from
                 // running without any error.
-                ;
+                Invoke("DelayDestroy", DetonationDuration);
                 //if the mine is in the DistanceToDetonate then wait for seconds then explode
                 //delay destroy is seperated in case for some reason the mine got destroy while waiting for the seconds and invoke.
 
