@@ -428,6 +428,8 @@ public class GameUIController : MonoBehaviour {
 	}
 	public void PlayAgain() {
 		DarkTonic.MasterAudio.MasterAudio.FadeAllPlaylistsToVolume(1,0.5F);
+		// A lost level or the pause panel leaves time stopped; the level played again needs it running.
+		Time.timeScale = 1.0F;
 		//紀錄關卡名字
 		Singleton<GameDataManager> .Instance.setCurrentLevel(SceneManager.GetActiveScene().name.Substring(5));
 		SceneManager.LoadScene("AsyncLoadScenes");

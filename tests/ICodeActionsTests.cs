@@ -139,6 +139,7 @@ public class ICodeActionsTests : EngineTest
 		var go = new GameObject();
 		var au = go.AddComponent<AudioSource>();
 		var parent = new GameObject();
+		parent.transform.SetParent(go.transform);
 		var kids = new[] { new GameObject(), new GameObject() };
 		foreach (var k in kids) k.transform.SetParent(parent.transform);
 		new GameObject().AddComponent<Camera>();

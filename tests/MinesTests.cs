@@ -34,7 +34,7 @@ public class MinesTests : EngineTest
 		Transform prefab = null;
 		EngineHost.Build(() =>
 		{
-			player = Go("Ship", 0) .AddComponent<Killable>();
+			player = Go("Ship", 0).AddComponent<Killable>();
 			player.tag = "PlayerParent";
 			player.hitPoints = new KillerInt(3);
 			var p = EngineHost.Prefab(new GameObject("ChainMine", typeof(Rigidbody), typeof(Killable)));
@@ -59,6 +59,30 @@ public class MinesTests : EngineTest
 		Assert.Equal(2, player.currentHitPoints);
 		Assert.True(mine.gameObject.activeSelf);
 		EngineHost.Step(31);
+		Assert.False(mine.gameObject.activeSelf);
+	}
+
+	[Fact] // job 27: the mine waits for a PlayerParent, and spares a player who left the blast
+	public void ChainMineWaitsForThePlayerAndMissesWhenItLeft()
+	{
+		ChainMine mine = null;
+		Killable player = null;
+		EngineHost.Build(() => mine = Go("Mine", 1, typeof(Rigidbody), typeof(Killable)).AddComponent<ChainMine>());
+		EngineHost.Step(10);
+		Assert.Equal(1, mine.transform.position.x, 3);
+		EngineHost.Build(() =>
+		{
+			player = Go("Ship", 0).AddComponent<Killable>();
+			player.tag = "PlayerParent";
+			player.hitPoints = new KillerInt(3);
+		});
+		var times = Times(mine.OnDetonationStart);
+		EngineHost.Step(2);
+		Assert.Single(times);
+		Assert.Equal(-5f, mine.GetComponent<Rigidbody>().velocity.x, 3);
+		player.transform.position = new Vector3(30, 0, 0);
+		EngineHost.Step(100);
+		Assert.Equal(3, player.currentHitPoints);
 		Assert.False(mine.gameObject.activeSelf);
 	}
 
@@ -172,7 +196,7 @@ public class MinesTests : EngineTest
 			b.transform.rotation = Quaternion.Euler(0, 0, 40);
 			b.FireClip = new AudioClip();
 			b.Number = 8;
-			b.Speed = 4;
+			b.Speed = 8;
 		});
 		EngineHost.Step();
 		ps = b.GetComponent<ParticleSystem>();
@@ -187,11 +211,11 @@ public class MinesTests : EngineTest
 		b.OnBulletPlayer.AddListener(() => hits++);
 		b.Fire();
 		Assert.Equal(8, ps.emitted.Count);
-		Assert.Equal(5f, ps.main.startLifetime, 3);
+		Assert.Equal(2.5f, ps.main.startLifetime, 3);
 		Assert.Equal(Quaternion.identity, b.transform.rotation);
 		Assert.Equal(new Vector3(0.6f, 0, 0), ps.emitted[0].position);
-		Assert.Equal(0, Vector3.Distance(new Vector3(0, 4, 0), ps.emitted[2].velocity), 3);
-		Assert.All(ps.emitted, e => Assert.Equal(4f, e.velocity.magnitude, 3));
+		Assert.Equal(0, Vector3.Distance(new Vector3(0, 8, 0), ps.emitted[2].velocity), 3);
+		Assert.All(ps.emitted, e => Assert.Equal(8f, e.velocity.magnitude, 3));
 		Assert.Equal(b.FireClip, Assert.Single(GameManager.audioSource.oneShots).clip);
 		b.SendMessage("OnParticleCollision", Go("Ship", 5, typeof(Rigidbody2D), typeof(Player)));
 		Assert.Equal(1, hits);
@@ -202,7 +226,7 @@ public class MinesTests : EngineTest
 	{
 		var b = Burst(out var ps);
 		b.transform.parent = new GameObject("Parent").transform;
-		b.Distance = 2;
+		b.Distance = 4;
 		int hits = 0;
 		b.OnBulletPlayer.AddListener(() => hits++);
 		b.FireAndDestroy();

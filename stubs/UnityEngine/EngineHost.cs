@@ -62,7 +62,7 @@ namespace UnityEngine
 			objects.Clear(); invokes.Clear(); destroys.Clear(); deferred.Clear(); visible.Clear();
 			deferring = 0; pendingLoad = null; fixedTime = 0;
 			Time.time = 0; Time.frameCount = 0; Time.timeScale = 1f;
-			Input.keys.Clear(); Input.touches.Clear(); Input.mouse = false;
+			Input.keys.Clear(); Input.touches.Clear(); Input.mouse = false; Input.mousePresent = true;
 			SceneManager.activeScene = new Scene();
 			Leaves.Reset();
 		}
