@@ -161,7 +161,7 @@ public class LevelTests : EngineTest
 		var body = e.GetComponent<EnemyDefinition>().ChildTransform;
 		float bank = 0;
 		var l = new List<Vector3>();
-		while (e.gameObject.activeSelf && l.Count < 900) { l.Add(e.position); bank = Mathf.Max(bank, body.localEulerAngles.z % 180); S(1); }
+		while (e.gameObject.activeSelf && l.Count < 900) { l.Add(e.position); bank = Mathf.Max(bank, body.localRotation.eulerAngles.z % 180); S(1); }
 		Assert.True(Near(l, -3, -10) && Near(l, 0, 0) && Near(l, 3, 8) && Near(l, 3, 16));
 		Assert.InRange(l.Count, 500, 560);
 		Assert.InRange(bank, 45, 50.1f);

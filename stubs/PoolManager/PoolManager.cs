@@ -23,7 +23,7 @@ namespace PathologicalGames {
 		}
 
 		// Reuses an inactive copy of the prefab, else makes one under the pool.
-		public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot) {
+		Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot) {
 			List<Transform> list;
 			if (!copies.TryGetValue(prefab, out list)) {
 				copies[prefab] = list = new List<Transform>();

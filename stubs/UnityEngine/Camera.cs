@@ -8,7 +8,7 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 
 		/// <summary>The enabled camera tagged MainCamera.</summary>
-		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
+		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.CompareTag("MainCamera")); } }
 
 		float Aspect { get { return (float)Screen.width / Screen.height; } }
 		float TanHalf { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }

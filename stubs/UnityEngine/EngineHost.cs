@@ -21,13 +21,12 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		internal static readonly List<Touch> touches = new List<Touch>();
-		internal static bool mouse, mouseDown, mouseUp;
+		internal static bool mouse, mouseUp;
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool mousePresent { get; internal set; } = true;
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static bool GetMouseButton(int button) { return button == 0 && mouse; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -88,7 +87,6 @@ namespace UnityEngine
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 		public static void SetMouse(bool pressed, Vector3 position)
 		{
-			Input.mouseDown = pressed && !Input.mouse;
 			Input.mouseUp = !pressed && Input.mouse;
 			Input.mouse = pressed;
 			Input.mousePosition = position;
@@ -141,7 +139,7 @@ namespace UnityEngine
 			UpdateVisibility();
 			Send("OnGUI");
 			foreach (var d in destroys.Where(d => d.at <= Time.time).ToList()) { destroys.Remove(d); DestroyNow(d.obj); }
-			Input.down.Clear(); Input.up.Clear(); Input.mouseDown = Input.mouseUp = false;
+			Input.down.Clear(); Input.up.Clear(); Input.mouseUp = false;
 			inFrame = false;
 			if (pendingLoad != null) LoadNow();
 		}

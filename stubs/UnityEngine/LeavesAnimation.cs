@@ -30,7 +30,6 @@ namespace UnityEngine {
 		public bool GetBool(int id) { return parameters.TryGetValue(id, out object v) && (bool)v; }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-		public int GetInteger(string name) { return parameters.TryGetValue(StringToHash(name), out object v) ? (int)v : 0; }
 		public void StartPlayback() { recorderMode = AnimatorRecorderMode.Playback; }
 		public void StopPlayback() { if (recorderMode == AnimatorRecorderMode.Playback) recorderMode = AnimatorRecorderMode.Offline; }
 		public void StopRecording() { if (recorderMode == AnimatorRecorderMode.Record) recorderMode = AnimatorRecorderMode.Offline; }

@@ -49,7 +49,6 @@ namespace UnityEngine.Events {
 	public class UnityEvent {
 		UnityAction calls;
 		public void AddListener(UnityAction call) { calls += call; }
-		public void RemoveListener(UnityAction call) { calls -= call; }
 		public void Invoke() { calls?.Invoke(); }
 	}
 }

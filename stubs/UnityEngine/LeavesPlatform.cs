@@ -22,12 +22,9 @@ namespace UnityEngine {
 
 	// In memory, for the run.
 	public static class PlayerPrefs {
-		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-		public static int GetInt(string key, int defaultValue = 0) { return prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+		static readonly Dictionary<string, int> prefs = new Dictionary<string, int>();
+		public static int GetInt(string key, int defaultValue = 0) { return prefs.TryGetValue(key, out int v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static void SetString(string key, string value) { prefs[key] = value; }
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteAll() { prefs.Clear(); }
 	}
 

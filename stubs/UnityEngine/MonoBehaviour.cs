@@ -39,8 +39,6 @@ namespace UnityEngine
 			c.Advance();
 			return c;
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines) if (c.Runs(routine)) c.done = true; }
 		public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
 
 		// Invoke counts game time and goes on while the object is inactive, until cancelled or destroyed.
@@ -51,7 +49,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.target == this); }
 		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => i.target == this && i.method == methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -74,7 +71,6 @@ namespace UnityEngine
 		internal bool done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
-		internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
 
 		internal bool Ready()
 		{

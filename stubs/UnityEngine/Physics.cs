@@ -35,7 +35,7 @@ namespace UnityEngine
 		internal void Move(float dt)
 		{
 			position += velocity * dt;
-			if (constraints != RigidbodyConstraints2D.FreezeRotation) transform.Rotate(0f, 0f, angularVelocity * dt, Space.World);
+			if (constraints != RigidbodyConstraints2D.FreezeRotation) transform.Rotate(new Vector3(0f, 0f, angularVelocity * dt), Space.World);
 		}
 	}
 
