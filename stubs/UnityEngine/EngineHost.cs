@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SceneManagement;
 
-namespace UnityEngine
-{
-	public static class Time
-	{
+namespace UnityEngine {
+	public static class Time {
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
@@ -17,8 +15,7 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 	}
 
-	public static class Input
-	{
+	public static class Input {
 		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		internal static readonly List<Touch> touches = new List<Touch>();
 		internal static bool mouse, mouseUp;
@@ -33,8 +30,7 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 	}
 
-	public static class EngineHost
-	{
+	public static class EngineHost {
 		internal class Invocation { public MonoBehaviour target; public string method; public float at, rate; }
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -55,8 +51,7 @@ namespace UnityEngine
 		static void Send(string message) { foreach (var b in Scripts()) if (b.isActiveAndEnabled && b.started) b.Call(message, null); }
 
 		/// <summary>Everything goes: objects, time, input. For a fresh run.</summary>
-		public static void Reset()
-		{
+		public static void Reset() {
 			foreach (var g in objects.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			objects.Clear(); invokes.Clear(); destroys.Clear(); deferred.Clear(); visible.Clear();
 			deferring = 0; pendingLoad = null; fixedTime = 0;
@@ -67,14 +62,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>Builds objects as a scene file would: their fields are set before Awake and OnEnable run.</summary>
-		public static void Build(Action build)
-		{
+		public static void Build(Action build) {
 			deferring++;
 			try { build(); }
 			finally { EndDefer(); }
 		}
-		internal static void EndDefer()
-		{
+		internal static void EndDefer() {
 			if (--deferring > 0) return;
 			var list = deferred.Distinct().ToList();
 			deferred.Clear();
@@ -85,15 +78,13 @@ namespace UnityEngine
 		public static GameObject Prefab(GameObject go) { go.isAsset = true; return go; }
 
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-		public static void SetMouse(bool pressed, Vector3 position)
-		{
+		public static void SetMouse(bool pressed, Vector3 position) {
 			Input.mouseUp = !pressed && Input.mouse;
 			Input.mouse = pressed;
 			Input.mousePosition = position;
 		}
 		/// <summary>One finger on the screen in that phase, or none when phase is null.</summary>
-		public static void SetTouch(Vector2 position, TouchPhase? phase)
-		{
+		public static void SetTouch(Vector2 position, TouchPhase? phase) {
 			Input.touches.Clear();
 			if (phase != null) Input.touches.Add(new Touch { position = position, phase = phase.Value });
 			Input.mousePresent = false;
@@ -102,36 +93,30 @@ namespace UnityEngine
 		public static void ReleaseKey(KeyCode key) { Input.keys.Remove(key); Input.up.Add(key); }
 
 		/// <summary>Runs frames: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, visibility, OnGUI, then destroys and scene loads.</summary>
-		public static void Step(int frames = 1)
-		{
+		public static void Step(int frames = 1) {
 			for (int i = 0; i < frames; i++) Frame();
 		}
 
-		static void Frame()
-		{
+		static void Frame() {
 			inFrame = true;
 			Time.frameCount++;
 			Time.unscaledDeltaTime = FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			foreach (var b in Scripts()) if (!b.started && b.isActiveAndEnabled) { b.started = true; b.Call("Start", null); }
-			for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
-			{
+			for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime) {
 				Send("FixedUpdate");
 				foreach (var body in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList())
 					if (body is Rigidbody r) r.Move(Time.fixedDeltaTime); else if (body is Rigidbody2D r2) r2.Move(Time.fixedDeltaTime);
 			}
 			Send("Update");
-			foreach (var inv in invokes.ToList())
-			{
-				while (invokes.Contains(inv) && inv.at <= Time.time)
-				{
+			foreach (var inv in invokes.ToList()) {
+				while (invokes.Contains(inv) && inv.at <= Time.time) {
 					if (inv.rate < 0) invokes.Remove(inv); else inv.at += Mathf.Max(inv.rate, Time.fixedDeltaTime / 2);
 					if (inv.target) inv.target.Call(inv.method, null); else invokes.Remove(inv);
 				}
 			}
-			foreach (var b in Scripts())
-			{
+			foreach (var b in Scripts()) {
 				foreach (var c in b.coroutines.ToList()) if (b.isActiveAndEnabled && c.Ready()) c.Advance();
 				b.coroutines.RemoveAll(c => c.done);
 			}
@@ -145,11 +130,9 @@ namespace UnityEngine
 		}
 
 		// OnBecameVisible and OnBecameInvisible when an object with a Renderer comes into or leaves the main camera's view.
-		static void UpdateVisibility()
-		{
+		static void UpdateVisibility() {
 			var cam = Camera.main;
-			foreach (var g in Live())
-			{
+			foreach (var g in Live()) {
 				var r = g.GetComponent<Renderer>();
 				if (r == null) continue;
 				bool seen = cam != null && g.activeInHierarchy && r.enabled && cam.Sees(g.transform.position);
@@ -159,17 +142,14 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void ScheduleDestroy(Object obj, float t)
-		{
+		internal static void ScheduleDestroy(Object obj, float t) {
 			if (!inFrame && t <= 0) DestroyNow(obj); else destroys.Add((obj, Time.time + t));
 		}
 
-		internal static void DestroyNow(Object obj)
-		{
+		internal static void DestroyNow(Object obj) {
 			if (!obj) return;
 			var go = obj as GameObject;
-			if (go == null)
-			{
+			if (go == null) {
 				var c = (Component)obj;
 				if (c is Behaviour b && b.isActiveAndEnabled) b.Activated(false);
 				if (c is Behaviour ab && ab.awoken) ab.Message("OnDestroy");
@@ -177,8 +157,7 @@ namespace UnityEngine
 				return;
 			}
 			go.SetActive(false);
-			foreach (var t in go.transform.Subtree().ToList())
-			{
+			foreach (var t in go.transform.Subtree().ToList()) {
 				foreach (var b in t.gameObject.components.OfType<Behaviour>().Where(b => b.awoken).ToList()) b.Message("OnDestroy");
 				foreach (var c in t.gameObject.components) c.destroyed = true;
 				t.gameObject.destroyed = true;
@@ -188,8 +167,7 @@ namespace UnityEngine
 			invokes.RemoveAll(i => !i.target);
 		}
 
-		internal static AsyncOperation RequestLoad(string name)
-		{
+		internal static AsyncOperation RequestLoad(string name) {
 			var op = new AsyncOperation();
 			pendingLoad = (name, op);
 			if (!inFrame) LoadNow();
@@ -197,8 +175,7 @@ namespace UnityEngine
 		}
 
 		// Every object not kept by DontDestroyOnLoad goes, the active scene changes, and sceneLoaded lets the host put the scene in.
-		static void LoadNow()
-		{
+		static void LoadNow() {
 			var (name, op) = pendingLoad.Value;
 			pendingLoad = null;
 			foreach (var g in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(g);

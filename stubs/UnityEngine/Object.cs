@@ -3,10 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine
-{
-	public class Object
-	{
+namespace UnityEngine {
+	public class Object {
 		internal bool destroyed;
 		string objectName;
 		public virtual string name { get { return objectName; } set { objectName = value; } }
@@ -24,27 +22,23 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Instantiate(original, position, rotation, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
 			return (T)Cloner.Clone(original, parent, t => { t.position = position; t.rotation = rotation; });
 		}
 
 		// Destroyed at the end of the frame, or after t seconds of game time.
 		public static void Destroy(Object obj, float t = 0f) { if (obj) EngineHost.ScheduleDestroy(obj, t); }
-		public static void DontDestroyOnLoad(Object target)
-		{
+		public static void DontDestroyOnLoad(Object target) {
 			var go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go) go.transform.root.gameObject.keepOnLoad = true;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
+		public static T[] FindObjectsOfType<T>() where T : Object {
 			return EngineHost.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 		}
 	}
 
-	public sealed class GameObject : Object
-	{
+	public sealed class GameObject : Object {
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeFlag = true, keepOnLoad, isAsset;
 		public Transform transform { get; }
@@ -52,8 +46,7 @@ namespace UnityEngine
 		public int layer { get; set; }
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] types)
-		{
+		public GameObject(string name, params Type[] types) {
 			this.name = name;
 			transform = new Transform();
 			Attach(transform);
@@ -66,8 +59,7 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return tag == t; }
 
 		// Runs a change and gives each behaviour whose active state changed its OnEnable or OnDisable, as Unity does.
-		internal void ChangeActive(Action change)
-		{
+		internal void ChangeActive(Action change) {
 			var all = transform.Subtree().SelectMany(t => t.gameObject.components).OfType<Behaviour>().ToList();
 			var before = all.Select(b => b.isActiveAndEnabled).ToList();
 			change();
@@ -77,8 +69,7 @@ namespace UnityEngine
 
 		void Attach(Component c) { c.gameObject = this; components.Add(c); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		Component AddComponent(Type type)
-		{
+		Component AddComponent(Type type) {
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Cloner.FillDefaults(c);
@@ -91,33 +82,28 @@ namespace UnityEngine
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
 			// The object itself is always searched; its children only while active, unless includeInactive.
 			return transform.Subtree().Where(t => includeInactive || t == transform || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
 		}
-		public T GetComponentInParent<T>()
-		{
+		public T GetComponentInParent<T>() {
 			for (var t = transform; t != null; t = t.parent)
 				if ((t == transform || t.gameObject.activeInHierarchy) && t.gameObject.GetComponent<T>() is T c) return c;
 			return default(T);
 		}
 
-		public static GameObject Find(string name)
-		{
+		public static GameObject Find(string name) {
 			return EngineHost.Live().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || g.transform.Path().EndsWith("/" + name)));
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return EngineHost.Live().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
 
 		// Calls the named method on every script of this object that has it, at any visibility.
-		public void SendMessage(string methodName, object value = null)
-		{
+		public void SendMessage(string methodName, object value = null) {
 			foreach (var b in components.OfType<MonoBehaviour>().ToList()) b.Message(methodName, value);
 		}
 	}
 
-	public class Component : Object
-	{
+	public class Component : Object {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
@@ -129,19 +115,16 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 	}
 
-	public class Behaviour : Component
-	{
+	public class Behaviour : Component {
 		internal bool enabledFlag = true, awoken, started;
-		public bool enabled
-		{
+		public bool enabled {
 			get { return enabledFlag; }
 			set { if (value != enabledFlag) gameObject.ChangeActive(() => enabledFlag = value); }
 		}
 		public bool isActiveAndEnabled { get { return enabledFlag && !destroyed && gameObject.activeInHierarchy && !gameObject.transform.root.gameObject.isAsset; } }
 
 		// Awake the first time the object is active, then OnEnable; OnDisable when it goes.
-		internal void Activated(bool on)
-		{
+		internal void Activated(bool on) {
 			if (gameObject.transform.root.gameObject.isAsset) return;
 			if (EngineHost.deferring > 0) { if (on) EngineHost.deferred.Add(this); return; }
 			if (on && !awoken && gameObject.activeInHierarchy) { awoken = true; Message("Awake"); }
@@ -150,8 +133,7 @@ namespace UnityEngine
 			Message(on ? "OnEnable" : "OnDisable");
 		}
 
-		internal bool Message(string name, object arg = null)
-		{
+		internal bool Message(string name, object arg = null) {
 			if (this is MonoBehaviour m) return m.Call(name, arg);
 			return false;
 		}

@@ -3,35 +3,29 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine
-{
+namespace UnityEngine {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable
-	{
+	public class Transform : Component, IEnumerable {
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentTransform;
 		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		public Matrix4x4 localToWorldMatrix
-		{
-			get
-			{
+		public Matrix4x4 localToWorldMatrix {
+			get {
 				var m = Matrix4x4.TRS(localPosition, localRotation, localScale);
 				return parent == null ? m : parent.localToWorldMatrix * m;
 			}
 		}
 		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
-		public Vector3 position
-		{
+		public Vector3 position {
 			get { return parent == null ? localPosition : parent.localToWorldMatrix.MultiplyPoint3x4(localPosition); }
 			set { localPosition = parent == null ? value : parent.worldToLocalMatrix.MultiplyPoint3x4(value); }
 		}
-		public Quaternion rotation
-		{
+		public Quaternion rotation {
 			get { return parent == null ? localRotation : parent.rotation * localRotation; }
 			set { localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
 		}
@@ -40,8 +34,7 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
+		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) {
 			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
 			else rotation = Quaternion.Euler(eulers) * rotation;
 		}
@@ -52,12 +45,10 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-		public void SetParent(Transform p, bool worldPositionStays = true)
-		{
+		public void SetParent(Transform p, bool worldPositionStays = true) {
 			Vector3 pos = position, scale = localScale;
 			Quaternion rot = rotation;
-			gameObject.ChangeActive(() =>
-			{
+			gameObject.ChangeActive(() => {
 				parentTransform?.children.Remove(this);
 				parentTransform = p;
 				p?.children.Add(this);
@@ -66,8 +57,7 @@ namespace UnityEngine
 		}
 
 		// A child by name, or a path of names separated by '/'.
-		public Transform Find(string n)
-		{
+		public Transform Find(string n) {
 			var t = this;
 			foreach (var part in n.Split('/'))
 				if ((t = t?.children.FirstOrDefault(c => c.name == part)) == null) return null;
