@@ -95,6 +95,9 @@ public class MenuTests : EngineTest
 		Assert.True(!m.soundbutton[0].activeSelf && m.soundbutton[1].activeSelf && !m.musicbutton[0].activeSelf && m.musicbutton[1].activeSelf);
 		Assert.Equal(new[] { "button" }, MasterAudio.mutedGroups);
 		Assert.Null(MasterAudio.playlistClip);
+		Load("level1");
+		Assert.True(MasterAudio.mutedBuses.Contains("fx") && Find<GameUIController>().soundbutton[1].activeSelf && MasterAudio.playlistClip == null);
+		m = Menu();
 		m.SoundOnButton(); m.MusicOnButton();
 		Assert.True(m.soundbutton[0].activeSelf && !m.soundbutton[1].activeSelf && m.musicbutton[0].activeSelf && !m.musicbutton[1].activeSelf);
 		Assert.True(Data.getSoundStatus() && Data.getMusicStatus());
