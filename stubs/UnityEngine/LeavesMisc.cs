@@ -12,7 +12,7 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public readonly Type m_Type0; public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; } }
 
-	public enum KeyCode { Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
+	public enum KeyCode { Escape = 27, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum TextAnchor { UpperCenter = 1, LowerCenter = 7 }
 	public enum ForceMode { Force = 0, Impulse = 1 }
