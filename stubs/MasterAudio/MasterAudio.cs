@@ -7,14 +7,11 @@ namespace DarkTonic.MasterAudio {
 		public static List<string> playedSounds = new List<string>();
 		public static HashSet<string> mutedGroups = new HashSet<string>();
 		public static HashSet<string> mutedBuses = new HashSet<string>();
-		// The scene's sound groups and the bus each is on (a group on no bus is absent).
-		public static Dictionary<string, string> groupBus = new Dictionary<string, string>();
 		public static string playlistClip; // null while stopped
 		public static float playlistVolume = 1f;
 
 		public static void PlaySound(string sType, float volumePercentage = 1f, float pitch = 1f) {
-			string bus;
-			if (mutedGroups.Contains(sType) || (groupBus.TryGetValue(sType, out bus) && mutedBuses.Contains(bus))) {
+			if (mutedGroups.Contains(sType)) {
 				return;
 			}
 			playedSounds.Add(sType);

@@ -21,18 +21,16 @@ namespace GooglePlayGames {
 		public static bool failSignIn;
 		public static PlayGamesPlatform Instance;
 
-		public PlayGamesClientConfiguration configuration;
 		public string defaultLeaderboard;
 		public int leaderboardUIShown, achievementsUIShown;
 		public Dictionary<string, double> progress = new Dictionary<string, double>();
-		public Dictionary<string, long> scores = new Dictionary<string, long>();
 		PlayGamesLocalUser user = new PlayGamesLocalUser();
 
 		public ILocalUser localUser { get { return user; } }
 
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration) {
 			if (Instance == null) {
-				Instance = new PlayGamesPlatform { configuration = configuration };
+				Instance = new PlayGamesPlatform();
 			}
 		}
 
@@ -52,13 +50,6 @@ namespace GooglePlayGames {
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback) {
 			if (user.authenticated) {
 				this.progress[achievementID] = progress;
-			}
-			callback?.Invoke(user.authenticated);
-		}
-
-		public void ReportScore(long score, string board, Action<bool> callback) {
-			if (user.authenticated) {
-				scores[board] = score;
 			}
 			callback?.Invoke(user.authenticated);
 		}

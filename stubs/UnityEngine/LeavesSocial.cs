@@ -14,7 +14,6 @@ namespace UnityEngine.SocialPlatforms {
 		void ShowLeaderboardUI();
 		void ShowAchievementsUI();
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
-		void ReportScore(long score, string board, Action<bool> callback);
 	}
 
 	// No account: sign-in and reports answer false, the UIs show nothing.
@@ -25,7 +24,6 @@ namespace UnityEngine.SocialPlatforms {
 		public void ShowLeaderboardUI() { }
 		public void ShowAchievementsUI() { }
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(false); }
-		public void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(false); }
 	}
 }
 
@@ -36,6 +34,5 @@ namespace UnityEngine {
 		public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
 		public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
-		public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
 	}
 }
