@@ -31,8 +31,11 @@ public class GameController : MonoBehaviour {
 
 	GameUIController guc;
 
+	// Each level starts afresh: Ready until the player's plane starts it, and the top weapon may drop again.
 	void Awake () {
 		guc = GameObject.FindGameObjectWithTag ("UIRoot").GetComponent<GameUIController> ();
+		Singleton<GameDataManager>.Instance.setGameState (GameState.Ready);
+		Singleton<GameDataManager>.Instance.setCanSupplyTopWeapon (true);
 	}
 
 	// A bomb pickup: kept only while a slot is free.

@@ -204,6 +204,36 @@ public class WinLoseTests : EngineTest
 		Assert.Equal(GameBackToMenu.exitback, Data.getBackToMenuStatus());
 	}
 
+	[Fact] // rule: each level starts Ready: after a win, Escape pauses the next level chosen in the menu at once; PlayAgain holds the plane until it starts
+	public void TheNextLevelStartsReadyAndPausesFromItsFirstSecond()
+	{
+		Load("startScene");
+		Find<MainSceneBtn>().levelButtonClicked("1");
+		Until(() => Scene == "level1", 10);
+		EngineHost.Step(127);
+		LevelSettings.EndGame(true);
+		Until(() => Scene == "startScene");
+		EngineHost.Step(2);
+		Find<MainSceneBtn>().levelButtonClicked("2");
+		Until(() => Scene == "level2", 10);
+		EngineHost.Step(30);
+		var ui = Ui;
+		for (int i = 0; i < 2; i++)
+		{
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Step();
+			EngineHost.ReleaseKey(KeyCode.Escape);
+			Assert.True(On(ui.PausePanel));
+			ui.resumeGame();
+		}
+		ui.pauseGame();
+		ui.PlayAgain();
+		Until(() => Scene == "level2", 10);
+		Assert.Equal(GameState.Ready, Data.getGameState());
+		EngineHost.Step(125);
+		Assert.Equal(GameState.Active, Data.getGameState());
+	}
+
 	[Fact] // rule: interstitials: none on pause in even levels, one on leaving an even level (level8 goes on to level9), once per level load
 	public void OneInterstitialPerLevel()
 	{
