@@ -178,6 +178,8 @@ public class PlayerController : MonoBehaviour
         // gives 0.2 units this frame.
         offsetmovement.Set(offset.x * speed * Time.deltaTime, 0, offset.z * speed * Time.deltaTime);
         transform.position += offsetmovement;
+        // The flames follow the move's velocity in the plane's own frame, where up the screen is +z.
+        flamesChange(myTransform.InverseTransformDirection(offset * speed));
 
         angle = 0f;
         // A dead zone of ±0.5 units keeps the plane level. Beyond it the plane tilts to -80° when

@@ -18,8 +18,10 @@ public class ShowFPS : MonoBehaviour {
 		timeleft = updateInterval;
 	}
 	void Update() {
+		// A paused frame has no deltaTime and is left out of the mean.
+		if (Time.deltaTime == 0) return;
 		timeleft -= Time.deltaTime;
-		// Adds this frame's rate, scaled by timeScale, so a paused game reads 0.
+		// Adds this frame's real rate: timeScale undoes the scaling of deltaTime.
 		accum += Time.timeScale/Time.deltaTime;
 		++frames;
 		// Interval ended - update GUI text and start new interval

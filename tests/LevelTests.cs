@@ -67,8 +67,14 @@ public class LevelTests : EngineTest
 		Assert.True(Time.timeScale == 1 && bg.alpha == 0 && t.position.magnitude < .1f);
 		Mouse(false, 0, 0); S(40);
 		Assert.Equal(1, bg.alpha);
-		pc.flamesChange(new Vector3(-1, 0, .5f));
-		Assert.Equal(new[] { .5f, 0, 1 }, new[] { 1, 3, 6 }.Select(i => pc.flames[i].main.startSizeZMultiplier));
+		float[] Flames() => pc.flames.Skip(1).Select(f => f.main.startSizeZMultiplier).ToArray();
+		Mouse(true, 0, -3); S(1);
+		Assert.Equal(new[] { 1.2f, 1.2f, 1.8f, 1.8f, 1.8f, 1.8f, 1.8f, 1.8f }, Flames());
+		S(60);
+		Mouse(true, -3, -3); S(1);
+		Assert.Equal(new[] { 1.8f, 1.8f, 1.8f, 0, 0, 0 }, Flames().Skip(2));
+		Mouse(true, 3, -3); S(1);
+		Assert.Equal(new[] { 0, 0, 0, 1.8f, 1.8f, 1.8f }, Flames().Skip(2));
 	}
 
 	[Fact] // job 13

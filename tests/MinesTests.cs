@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using DarkTonic.CoreGameKit;
 using DarkTonic.MasterAudio;
 using MinesEvader;
@@ -60,6 +61,10 @@ public class MinesTests : EngineTest
 		Assert.True(mine.gameObject.activeSelf);
 		EngineHost.Step(31);
 		Assert.False(mine.gameObject.activeSelf);
+		Assert.Same(mine.transform, PoolBoss.Spawn(prefab, new Vector3(1, 0, 0), Quaternion.identity, null));
+		EngineHost.Step(62);
+		Assert.Equal(4, times.Count);
+		Assert.Equal(2, MasterAudio.playedSounds.Count(s => s == "MineTick"));
 	}
 
 	[Fact] // job 27: the mine waits for a PlayerParent, and spares a player who left the blast

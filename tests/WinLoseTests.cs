@@ -338,7 +338,13 @@ public class WinLoseTests : EngineTest
 			Assert.True(fps.color == Color.red);
 		}
 		finally { EngineHost.FrameTime = 1 / 60f; }
-		EngineHost.Step(190);
+		EngineHost.Step(40);
+		ui.pauseGame();
+		EngineHost.Step(10);
+		ui.resumeGame();
+		EngineHost.Step(30);
+		Assert.Equal(60, float.Parse(fps.text), 1);
+		EngineHost.Step(150);
 		Assert.Equal("F", ui.wudiUILable.text);
 		ui.Debug_wudi();
 		Assert.True(ui.wudiUILable.text == "T" && pk.isInvincible);

@@ -89,11 +89,12 @@ namespace MinesEvader
         }
 
         /// <summary>
-        /// OnEnable runs again each time a pooled mine is respawned. The player lookup is repeated
-        /// only if the reference was lost.
+        /// OnEnable runs again each time a pooled mine is respawned: the mine may detonate again. The
+        /// player lookup is repeated only if the reference was lost.
         /// </summary>
         private void OnEnable()
         {
+            DetonateMode = false;
             if (PlayerSet == null)
             {
                 PlayerSet = GameObject.FindGameObjectWithTag("PlayerParent"); //setting the player
@@ -143,7 +144,7 @@ namespace MinesEvader
 
 
             // DetonateMode ensures the tick sound, the timer and OnDetonationStart happen only
-            // once per mine.
+            // once per spawn.
             if (distance <= DistanceToDetonation && !DetonateMode)
             {
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("MineTick");

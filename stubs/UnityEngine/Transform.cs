@@ -33,6 +33,7 @@ namespace UnityEngine {
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) {
 			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
