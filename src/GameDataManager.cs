@@ -21,6 +21,8 @@ public class GameDataManager : Singleton<GameDataManager> {
 	private int adCount;
 	private bool isAdShow;
 	private bool canSupplyTopWeapon = true;
+	// The top total this run holds, replaced as the run's total grows; -1 while it holds none.
+	private int runTopTotal = -1;
 	private GameBackToMenu backToMenuStatus = GameBackToMenu.NotDone;
 
 	// Saved values
@@ -59,8 +61,13 @@ public class GameDataManager : Singleton<GameDataManager> {
 
 	public void setScoreLeaderboard () {
 		List<int> scores = getScoreLeaderboard ();
-		scores.Add (getSumScore ());
+		if (runTopTotal >= 0) {
+			scores.Remove (runTopTotal);
+		}
+		int sum = getSumScore ();
+		scores.Add (sum);
 		scores.Sort ((a, b) => b.CompareTo (a));
+		runTopTotal = scores.IndexOf (sum) < ScoreLeaderboardCount ? sum : -1;
 		for (int i = 0; i < ScoreLeaderboardCount; i++) {
 			PlayerPrefs.SetInt ("ScoreLeaderboard" + i, scores [i]);
 		}
@@ -116,7 +123,8 @@ public class GameDataManager : Singleton<GameDataManager> {
 
 	// This run's last score of each level.
 	public void AddEveryLevelScore (int level, int score) { everyLevelScore [level] = score; }
-	public void cleanEveryLevelScore () { everyLevelScore.Clear (); }
+	// Ends the run: the next run's total takes a top-total entry of its own.
+	public void cleanEveryLevelScore () { everyLevelScore.Clear (); runTopTotal = -1; }
 
 	public int getSumScore () {
 		int sum = 0;

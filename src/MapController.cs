@@ -36,12 +36,13 @@ public class MapController : MonoBehaviour {
 	Transform mapObject;
 	public int startWayCount = 3;
 
-	// Lays the first pieces when the level starts; each piece's groundDestroyer then chains the next.
+	// Lays the first pieces of both chains when the level starts; each piece's groundDestroyer then
+	// chains the next onto the last one, still in view.
 	void Start () {
 		for (int i = 0; i < startWayCount; i++) {
 			CreateNewWay (MapType.NormalMap);
+			CreateNewWay (MapType.LongMap);
 		}
-		CreateNewWay (MapType.LongMap);
 	}
 	
 	/// <summary>

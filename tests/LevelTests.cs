@@ -384,6 +384,10 @@ public class LevelTests : EngineTest
 		S(184);
 		Assert.Equal(new[] { 50f, 70, 30, 50, 70 }, map.currentMap.Select(m => m.localPosition.z));
 		Assert.Equal(3, Count<groundDestroyer>());
+		map = Map(true);
+		for (int i = 0; i < 1200; i++, S(1))
+			Assert.Contains(map.currentLongMap, m => m.gameObject.activeSelf && Mathf.Abs(m.position.z) <= 15);
+		Assert.True(map.currentLongMap.Count > 6);
 	}
 
 	[Fact] // chaining of boss pieces (by up point z), normal after boss, long pieces
@@ -395,7 +399,7 @@ public class LevelTests : EngineTest
 		map.CreateNewWay(MapType.LongMap);
 		Assert.Equal(new[] { -10f, 10, 30, 20, 50 }, map.currentMap.Select(m => m.localPosition.z));
 		Assert.Equal("BossGround", map.currentMap[3].name);
-		Assert.Equal(new[] { -15f, -45 }, map.currentLongMap.Select(m => m.localPosition.z));
+		Assert.Equal(new[] { -15f, -45, -75, -105 }, map.currentLongMap.Select(m => m.localPosition.z));
 	}
 
 	// A fresh world with ground pieces whose up ends point up the screen (-z), on a WayMap turned round.
@@ -417,7 +421,13 @@ public class LevelTests : EngineTest
 			map.startMapPoint = -20;
 			map.normalMap.Add(Piece("Ground", 10));
 			map.bossMap.Add(Piece("BossGround", 20));
-			if (withLong) (map.LongMap = Piece("Long", 15, Scenes.Obj("LongParent").transform)).localPosition = new Vector3(0, -6, 0);
+			if (withLong)
+			{
+				var longParent = Scenes.Add<MapScroller>("LongParent");
+				longParent.scrollSpeed = 5;
+				(map.LongMap = Piece("Long", 15, longParent.transform)).localPosition = new Vector3(0, -6, 0);
+				map.LongMap.GetComponent<MapInfo>().maptype = MapType.LongMap;
+			}
 		});
 		S(1);
 		return map;

@@ -105,9 +105,9 @@ public class MenuTests : EngineTest
 		Assert.Equal("menu", MasterAudio.playlistClip);
 	}
 
-	static MainSceneBtn LoseLevel1(MainSceneBtn m, int score)
+	static MainSceneBtn LoseLevel(MainSceneBtn m, string level, int score)
 	{
-		m.levelButtonClicked("1");
+		m.levelButtonClicked(level);
 		EngineHost.Step(3);
 		WorldVariableTracker.GetWorldVariable("Score").CurrentIntValue = score;
 		LevelSettings.EndGame(false);
@@ -116,17 +116,26 @@ public class MenuTests : EngineTest
 		EngineHost.Step(2);
 		return Find<MainSceneBtn>();
 	}
+	static string Tops(MainSceneBtn m) { return string.Join(" ", m.scoresUILabel.Select(l => l.text)); }
 
-	[Fact] // job 4
+	[Fact] // job 4; a run holds one top total, its latest, until leaving a level ends the run
 	public void ScorePageShowsTopTotalsThisRunAndEachLevelsLastAndBest()
 	{
-		var m = LoseLevel1(Menu(), 1200);
+		var m = LoseLevel(Menu(), "1", 1200);
 		Assert.True(m.ScorePanel.activeSelf);
 		Assert.Equal(("1200", "1200", "1200", "1200", "0"), (m.scoresUILabel[0].text, m.yoursUILabel.text, m.levelUILabel[0].text, m.bestLevelUILabel[0].text, m.bestLevelUILabel[1].text));
 		m.backToPreviousPage();
-		m = LoseLevel1(m, 800);
-		Assert.Equal("1200 800 0 0 0", string.Join(" ", m.scoresUILabel.Select(l => l.text)));
-		Assert.Equal(("800", "800", "1200"), (m.yoursUILabel.text, m.levelUILabel[0].text, m.bestLevelUILabel[0].text));
+		m = LoseLevel(m, "2", 900);
+		Assert.Equal("2100 0 0 0 0", Tops(m));
+		m.backToPreviousPage();
+		m = LoseLevel(m, "1", 800);
+		Assert.Equal("1700 0 0 0 0", Tops(m));
+		Assert.Equal(("1700", "800", "1200"), (m.yoursUILabel.text, m.levelUILabel[0].text, m.bestLevelUILabel[0].text));
+		m.levelButtonClicked("3");
+		EngineHost.Step(3);
+		Find<GameUIController>().ExitButton();
+		EngineHost.Step(2);
+		Assert.Equal("1700 300 0 0 0", Tops(LoseLevel(Find<MainSceneBtn>(), "1", 300)));
 	}
 
 	[Fact] // job 5
