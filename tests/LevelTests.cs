@@ -165,12 +165,14 @@ public class LevelTests : EngineTest
 		Load("level1");
 		var e = PoolBoss.PoolItemInfoByName("SmallPlane").SpawnedClones[0];
 		var body = e.GetComponent<EnemyDefinition>().ChildTransform;
-		float bank = 0;
+		float bank = 0, last = 0;
 		var l = new List<Vector3>();
-		while (e.gameObject.activeSelf && l.Count < 900) { l.Add(e.position); bank = Mathf.Max(bank, body.localRotation.eulerAngles.z % 180); S(1); }
+		while (e.gameObject.activeSelf && l.Count < 900) { l.Add(e.position); last = body.localRotation.eulerAngles.z; bank = Mathf.Max(bank, last = last > 180 ? last - 360 : last); S(1); }
 		Assert.True(Near(l, -3, -10) && Near(l, 0, 0) && Near(l, 3, 8) && Near(l, 3, 16));
 		Assert.InRange(l.Count, 500, 560);
 		Assert.InRange(bank, 45, 50.1f);
+		Assert.Equal(0, last, 2);
+		Assert.Equal(4, (l[^1] - l[^2]).magnitude * 60, 2);
 	}
 
 	[Fact] // scripted paths: 30 HP, random exit, then the state machine

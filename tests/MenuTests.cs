@@ -208,9 +208,10 @@ public class MenuTests : EngineTest
 	public void MoreAppsListTheSpritesSlideInOpenTheirMarketPageAndSlideOut()
 	{
 		var m = Menu();
-		m.MoreAppSet.transform.localPosition = new Vector3(0, -1000, 0);
 		m.backToPreviousPage();
-		EngineHost.Step(40);
+		EngineHost.Step(10);
+		Assert.InRange(m.MoreAppSet.transform.localPosition.y, -999, -1);
+		EngineHost.Step(30);
 		var items = m.MoreAppsSetSc.listview.GetComponentsInChildren<ListItem>();
 		Assert.Equal(new[] { "Forest Go", "Pixel City Attack", "Zombie Hammer" }, items.Select(i => i.appLabel.text));
 		Assert.Equal("Pixel City Attack,com.pixel.city.attack", items[1].icon.sprite2D.name);
