@@ -21,7 +21,7 @@ public class GameDataManager : Singleton<GameDataManager> {
 	private int adCount;
 	private bool isAdShow;
 	private bool canSupplyTopWeapon = true;
-	// The top total this run holds, replaced as the run's total grows; -1 while it holds none.
+	// The top total this run holds, replaced by its latest total; -1 while it holds none.
 	private int runTopTotal = -1;
 	private GameBackToMenu backToMenuStatus = GameBackToMenu.NotDone;
 
