@@ -8,7 +8,7 @@ using DarkTonic.CoreGameKit;
 /// <summary>
 /// The start: does Unity's part. It loads startScene, taps Start and level 1, then flies level 1 with the
 /// mouse as a player would (bomb button, picking supplies up, staying under the enemies) until the game is
-/// back in the menu. Each line tells what the scripts did, read from the objects.
+/// back in the menu, playing it again when it can't down the boss. Each line tells what the scripts did, read from the objects.
 /// </summary>
 public static class Program
 {
@@ -26,8 +26,17 @@ public static class Program
 		menu.startBtnClicked();
 		Say("menu page: " + GameDataManager.Instance.getUIPageList().Last());
 		menu.levelButtonClicked("1");
-		for (int i = 0; i < 10 && SceneManager.GetActiveScene().name != "level1"; i++) EngineHost.Step();
-		Play();
+		EnterLevel1();
+		// A player who can't down the boss pauses and plays the level again, three tries at most.
+		for (int tries = 1; Play() && tries < 3; tries++)
+		{
+			Say("no laser for the boss: PlayAgain");
+			var guc = UnityEngine.Object.FindObjectOfType<GameUIController>();
+			guc.pauseGame();
+			for (int i = 0; i < 10 && !guc.PausePanel.gameObject.activeSelf; i++) EngineHost.Step();
+			guc.PlayAgain();
+			EnterLevel1();
+		}
 		if (SceneManager.GetActiveScene().name != "startScene") { Say("the level did not end"); return 1; }
 		EngineHost.Step(2);
 		menu = UnityEngine.Object.FindObjectOfType<MainSceneBtn>();
@@ -36,7 +45,14 @@ public static class Program
 		return 0;
 	}
 
-	static void Play()
+	static void EnterLevel1()
+	{
+		for (int i = 0; i < 10 && SceneManager.GetActiveScene().name == "level1"; i++) EngineHost.Step();
+		for (int i = 0; i < 10 && SceneManager.GetActiveScene().name != "level1"; i++) EngineHost.Step();
+	}
+
+	/// <summary>Plays level1 until it ends; true when the boss is up with no laser and no supply on the way.</summary>
+	static bool Play()
 	{
 		var player = GameObject.FindGameObjectWithTag("PlayerParent");
 		var pbc = player.GetComponentInChildren<PlayerBulletController>();
@@ -54,6 +70,9 @@ public static class Program
 		{
 			var cam = Camera.main;
 			var live = PoolBoss.Instance.poolItems.Where(p => p.categoryName == "Enemy").SelectMany(p => PoolBoss.PoolItemInfoByName(p.prefabTransform.name).SpawnedClones).ToList();
+			if (GameDataManager.Instance.getGameState() == GameState.Active && pbc.bulletType != Bullet_type.laser
+				&& live.Any(e => e.name == "Boss" && e.GetComponent<Killable>().currentHitPoints > 0)
+				&& !live.Any(e => e.name == "SupplyPlane") && !UnityEngine.Object.FindObjectsOfType<SupplyController>().Any()) return true;
 			if (GameDataManager.Instance.getGameState() == GameState.Active && player.activeSelf)
 			{
 				// The finger goes to a supply in reach, else under the nearest enemy, keeping to the lower screen.
@@ -93,5 +112,6 @@ public static class Program
 			if (!bonusShown && guc.winPanelItem[3].activeSelf) { bonusShown = true; Say("win panel: bonus " + guc.bonusLabel.text + " (lives " + guc.lifeLabel.text + ", bombs " + guc.boomLabel.text + ", supplies " + guc.bulletLabel.text + ")"); }
 			if (bonusShown && !guc.winPanel.gameObject.activeSelf && score != Var("Score")) Say("bonus counted in: score " + (score = Var("Score")) + ", the plane flies off");
 		}
+		return false;
 	}
 }
