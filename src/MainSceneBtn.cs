@@ -110,9 +110,10 @@ public class MainSceneBtn : MonoBehaviour {
 			} 
 			tmp.SetActive(true);
 			if (Singleton<GameDataManager>.Instance.getShowRate () == 0) {
-				if (Singleton<GameDataManager>.Instance.getBackToMenuStatus() == GameBackToMenu.NotDone) {
-					// The rate prompt needs show-rate 0 and a NotDone back-to-menu status. The
-					// ad-load level number, after its first five characters, must also be odd.
+				if (Singleton<GameDataManager>.Instance.getBackToMenuStatus() != GameBackToMenu.NotDone) {
+					// The rate prompt needs show-rate 0 and a level left (a back-to-menu status other
+					// than NotDone). The ad-load level number, after its first five characters, must
+					// also be odd.
 					if (int.Parse (Singleton<GameDataManager>.Instance.getLoadADLevel().Substring (5)) % 2 != 0) {
 						RatePanel.SetActive (true);
 					}

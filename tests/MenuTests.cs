@@ -169,25 +169,28 @@ public class MenuTests : EngineTest
 		Assert.Equal(1, Data.getShowRate());
 	}
 
-	[Fact] // job 6: the rate prompt on return needs show-rate 0, status NotDone and an odd ad level; "never" keeps it closed
+	static MainSceneBtn ExitLevel(MainSceneBtn m, string level)
+	{
+		m.levelButtonClicked(level);
+		EngineHost.Step(3);
+		Find<GameUIController>().ExitButton();
+		EngineHost.Step(2);
+		return Find<MainSceneBtn>();
+	}
+
+	[Fact] // job 6: the rate prompt on a return from an odd level left, until "never"
 	public void RatePromptRules()
 	{
-		Menu();
-		Assert.False(Menu().RatePanel.activeSelf);
-		Data.setLoadADLevel("level3");
-		var m = Menu();
+		Assert.False(LoseLevel(Menu(), "1", 0).RatePanel.activeSelf);
+		var m = ExitLevel(Menu(), "1");
 		Assert.True(m.RatePanel.activeSelf);
 		m.disableRatePanel();
 		Assert.False(m.RatePanel.activeSelf);
-		Data.setBackToMenuStatus(GameBackToMenu.winback);
-		Assert.False(Menu().RatePanel.activeSelf);
-		Data.setBackToMenuStatus(GameBackToMenu.NotDone);
-		Data.setLoadADLevel("level4");
-		Assert.False(Menu().RatePanel.activeSelf);
-		Data.setLoadADLevel("level5");
-		m = Menu();
+		Assert.True(ExitLevel(m, "1").RatePanel.activeSelf);
+		Assert.False(ExitLevel(m, "2").RatePanel.activeSelf);
+		m = ExitLevel(m, "1");
 		m.alwaysDisableRatePanel();
-		Assert.False(m.RatePanel.activeSelf || Menu().RatePanel.activeSelf);
+		Assert.False(m.RatePanel.activeSelf || ExitLevel(m, "3").RatePanel.activeSelf);
 	}
 
 	[Fact] // job 7
