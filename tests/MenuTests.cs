@@ -131,11 +131,7 @@ public class MenuTests : EngineTest
 		m = LoseLevel(m, "1", 800);
 		Assert.Equal("1700 0 0 0 0", Tops(m));
 		Assert.Equal(("1700", "800", "1200"), (m.yoursUILabel.text, m.levelUILabel[0].text, m.bestLevelUILabel[0].text));
-		m.levelButtonClicked("3");
-		EngineHost.Step(3);
-		Find<GameUIController>().ExitButton();
-		EngineHost.Step(2);
-		Assert.Equal("1700 300 0 0 0", Tops(LoseLevel(Find<MainSceneBtn>(), "1", 300)));
+		Assert.Equal("1700 300 0 0 0", Tops(LoseLevel(ExitLevel(m, "3"), "1", 300)));
 	}
 
 	[Fact] // job 5
