@@ -100,6 +100,8 @@ public class MinesTests : EngineTest
 			Manager(new Rect(-5, -5, 10, 10));
 			p = Go("Player", 0, typeof(Rigidbody2D), typeof(Animator)).AddComponent<PlayerAnim>();
 			p.transform.rotation = Quaternion.Euler(-90, 0, 0);
+			p.TurnLeftParmeter = "Left";
+			p.TurnRightParmeter = "Right";
 		});
 		var body = p.GetComponent<Rigidbody2D>();
 		var anim = p.GetComponent<Animator>();
@@ -117,15 +119,15 @@ public class MinesTests : EngineTest
 		EngineHost.Step(60);
 		Assert.InRange(body.angularVelocity, 200f, 208.1f);
 		Assert.True(p.transform.forward.x < -0.5f);
-		Assert.True(anim.GetBool("TurningLeft") && !anim.GetBool("TurningRight"));
+		Assert.True(anim.GetBool("Left") && !anim.GetBool("Right"));
 		EngineHost.ReleaseKey(KeyCode.LeftArrow);
 		EngineHost.PressKey(KeyCode.RightArrow);
 		EngineHost.Step();
-		Assert.True(anim.GetBool("TurningRight") && !anim.GetBool("TurningLeft"));
+		Assert.True(anim.GetBool("Right") && !anim.GetBool("Left"));
 		EngineHost.PressKey(KeyCode.UpArrow);
 		EngineHost.ReleaseKey(KeyCode.RightArrow);
 		EngineHost.Step();
-		Assert.False(anim.GetBool("TurningRight") || anim.GetBool("TurningLeft"));
+		Assert.False(anim.GetBool("Right") || anim.GetBool("Left"));
 	}
 
 	static TrackMine Track(float x, out GameObject player)

@@ -28,13 +28,13 @@ namespace MinesEvader
         public string TurnRightParmeter = "TurningRight";
 
         /// <summary>
-        /// the turn left animation hash value
+        /// the turn left animation hash value, taken from TurnLeftParmeter in Start
         /// </summary>
-        int turnLeft_Anim = Animator.StringToHash("TurningLeft");
+        int turnLeft_Anim;
         /// <summary>
-        /// the turn right animation hash value
+        /// the turn right animation hash value, taken from TurnRightParmeter in Start
         /// </summary>
-        int turnRight_Anim = Animator.StringToHash("TurningRight");
+        int turnRight_Anim;
 
         /// <summary>
         /// Init the Player settings and components
@@ -56,6 +56,8 @@ namespace MinesEvader
             {
                 MyAnimator = GetComponent<Animator>();
             }
+            turnLeft_Anim = Animator.StringToHash(TurnLeftParmeter);
+            turnRight_Anim = Animator.StringToHash(TurnRightParmeter);
         }
 
         /// <summary>
@@ -153,8 +155,6 @@ namespace MinesEvader
         /// </summary>
         void StopTurningAnimation()
         {
-            // The hashes come from the literal names, so changing the TurnLeftParmeter or
-            // TurnRightParmeter fields has no effect on these calls.
             MyAnimator.SetBool(turnRight_Anim, false);
             MyAnimator.SetBool(turnLeft_Anim, false);
         }
