@@ -142,6 +142,9 @@ public class ICodeActionsTests : EngineTest
 		parent.transform.SetParent(go.transform);
 		var kids = new[] { new GameObject(), new GameObject() };
 		foreach (var k in kids) k.transform.SetParent(parent.transform);
+		var off = new GameObject();
+		off.transform.SetParent(parent.transform);
+		off.SetActive(false);
 		new GameObject().AddComponent<Camera>();
 		var camGo = new GameObject { tag = "MainCamera" };
 		var cam = camGo.AddComponent<Camera>();
@@ -150,7 +153,7 @@ public class ICodeActionsTests : EngineTest
 		var events = new List<string>();
 		var m = Machine(go, Node("do", new SetEnabled { gameObject = Go(go), component = new FsmString { Value = "AudioSource" }, _enabled = new FsmBool() },
 			new DestroyChildren { gameObject = Go(parent), includeInactive = new FsmBool() }, new GetMainCamera { camera = camVar, gameObject = camGoVar }),
-			Node("fade", new FadeIn { color = new FsmColor { Value = Color.red }, time = new FsmFloat { Value = .4f }, delay = new FsmFloat { Value = .2f }, finishEvent = new FsmString { Value = "faded" } }));
+			Node("fade", new FadeIn { color = new FsmColor { Value = Color.red }, time = new FsmFloat { Value = .4f }, delay = new FsmFloat { Value = .2f }, finishEvent = new FsmString { Value = "faded" } }), Node("off"));
 		m.onReceiveEvent += (n, p) => events.Add(n);
 		m.SetNode("do");
 		Assert.False(au.enabled);
@@ -158,7 +161,7 @@ public class ICodeActionsTests : EngineTest
 		Assert.Same(camGo, camGoVar.Value);
 		EngineHost.Step();
 		Assert.All(kids, k => Assert.True(k == null));
-		Assert.True(parent != null);
+		Assert.True(parent != null && off != null);
 		m.SetNode("fade");
 		EngineHost.Step(6);
 		var d = GUI.drawn.Single();
@@ -169,6 +172,13 @@ public class ICodeActionsTests : EngineTest
 		EngineHost.Step(15);
 		Assert.Equal(0f, GUI.drawn.Single().color.a);
 		Assert.Equal("faded", events.First());
+		m.SetNode("off");
+		m.SetNode("fade");
+		EngineHost.Step();
+		Assert.Equal(Color.red, GUI.drawn.Single().color);
+		m.SetNode("off");
+		EngineHost.Step();
+		Assert.Empty(GUI.drawn);
 	}
 
 	// Job 36 branches: GetMainCamera skips an IsNone store and stores null without a MainCamera; SetEnabled without the component

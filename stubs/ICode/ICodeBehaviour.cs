@@ -1,5 +1,6 @@
 // Stand-in for the ICode state-machine kit's runner: StateAction, the named nodes (State) of a
-// StateMachine, and ICodeBehaviour, the MonoBehaviour that enters nodes and updates their actions.
+// StateMachine, and ICodeBehaviour, the MonoBehaviour that enters nodes, exits the node it leaves
+// and updates their actions.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,6 +17,7 @@ namespace ICode
 
 		public virtual void OnEnter() {}
 		public virtual void OnUpdate() {}
+		public virtual void OnExit() {}
 
 		public void Finish()
 		{
@@ -67,6 +69,7 @@ namespace ICode
 		void Enter(State node)
 		{
 			stateMachine.Owner = this;
+			if (ActiveNode != null) foreach (StateAction action in ActiveNode.Actions) action.OnExit();
 			ActiveNode = node;
 			foreach (StateAction action in node.Actions) {
 				if (ActiveNode != node) return;

@@ -148,6 +148,7 @@ namespace UnityEngine {
 
 		internal static void DestroyNow(Object obj) {
 			if (!obj) return;
+			if (!(obj is GameObject) && !(obj is Component)) { obj.destroyed = true; return; }
 			var go = obj as GameObject;
 			if (go == null) {
 				var c = (Component)obj;

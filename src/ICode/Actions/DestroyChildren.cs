@@ -21,6 +21,10 @@ namespace ICode.Actions
 			// Only direct children are enumerated; grandchildren go with their parent.
 			foreach(Transform eachTrans in trans)
 			{
+				if(!includeInactive.Value && !eachTrans.gameObject.activeSelf)
+				{
+					continue;
+				}
 				// Destroy takes effect after this frame, so the loop never sees a shrinking child
 				// list.
 				UnityEngine.Object.Destroy(eachTrans.gameObject);

@@ -24,6 +24,7 @@ namespace ICode.Actions.UnityCamera
 		private float currentTime;
 		private Color colorLerp;
 		private Texture2D texture;
+		private GameObject proxyObject;
 		
 		public FadeIn(){}
 		
@@ -39,7 +40,7 @@ namespace ICode.Actions.UnityCamera
 			texture.SetPixel(0 , 0 , Color.white);
 			texture.Apply();
 			
-			GameObject proxyObject = new GameObject("OnGUIProxy");
+			proxyObject = new GameObject("OnGUIProxy");
 			OnGUIProxy proxy = proxyObject.GetComponent<OnGUIProxy>();
 			
 			if(proxy == null)
@@ -48,6 +49,13 @@ namespace ICode.Actions.UnityCamera
 			}
 			
 			proxy.onGUI += OnGUI;
+		}
+
+		public override void OnExit()
+		{
+			// The overlay and its texture go with the state, so no entry leaves one drawing.
+			UnityEngine.Object.Destroy(proxyObject);
+			UnityEngine.Object.Destroy(texture);
 		}
 
 		public override void OnUpdate()
