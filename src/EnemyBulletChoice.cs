@@ -12,6 +12,9 @@ public class EnemyBulletChoice : MonoBehaviour
 
     System.Random rnd = new System.Random();
     public int[] smallProbability = { 80, 20};
+    // The last StartShot of each list, stopped when that list is cleared so a shot still in its
+    // wait never starts afterwards.
+    Coroutine smallShot, middleShot, bossShot;
 
     void Awake()
     {
@@ -23,6 +26,7 @@ public class EnemyBulletChoice : MonoBehaviour
 
     public void InitSmallBullet()
     {
+        if (smallShot != null) { StopCoroutine(smallShot); }
         for (int i = 0; i < _smallShotCtrList.Length; i++)
         {
             // Only active patterns are stopped, and inactive ones are left as they are.
@@ -36,6 +40,7 @@ public class EnemyBulletChoice : MonoBehaviour
 
     public void InitMiddleBullet()
     {
+        if (middleShot != null) { StopCoroutine(middleShot); }
         for (int i = 0; i < _middleShotCtrList.Length; i++)
         {
             if (_middleShotCtrList[i].activeSelf)
@@ -48,6 +53,7 @@ public class EnemyBulletChoice : MonoBehaviour
 
     public void InitBossBullet()
     {
+        if (bossShot != null) { StopCoroutine(bossShot); }
         for (int i = 0; i < _bossShotCtrList.Length; i++)
         {
             if (_bossShotCtrList[i].activeSelf)
@@ -90,7 +96,7 @@ public class EnemyBulletChoice : MonoBehaviour
                 // Wave 0 always fires the first small pattern and skips the roll.
                 if (wavenumber == 0)
                 {
-                    StartCoroutine(StartShot(_smallShotCtrList, 0));
+                    smallShot = StartCoroutine(StartShot(_smallShotCtrList, 0));
                 }
                 else
                 {
@@ -101,20 +107,20 @@ public class EnemyBulletChoice : MonoBehaviour
                     {
                         return;
                     }
-                    StartCoroutine(StartShot(_smallShotCtrList, i - 1));
+                    smallShot = StartCoroutine(StartShot(_smallShotCtrList, i - 1));
                 }
                 break;
             case EnemyType.MIDDLEPLANE:
                 // The int overload excludes the max, so every index in the list can be picked.
                 int j = UnityEngine.Random.Range(0, _middleShotCtrList.Length);
-                StartCoroutine(StartShot(_middleShotCtrList, j));
+                middleShot = StartCoroutine(StartShot(_middleShotCtrList, j));
                 break;
             case EnemyType.BOSS:
                 // Boss waves past the last pattern wrap back to the first.
                 if (wavenumber >= _bossShotCtrList.Length) { wavenumber = 0; }
-                // Clears any running boss pattern so only the new one fires.
+                // Clears any running or waiting boss pattern so only the new one fires.
                 InitBossBullet();
-                StartCoroutine(StartShot(_bossShotCtrList, wavenumber));
+                bossShot = StartCoroutine(StartShot(_bossShotCtrList, wavenumber));
                 break;
             default:
                 break;

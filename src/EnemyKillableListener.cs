@@ -221,10 +221,9 @@ public class EnemyKillableListener : KillableListener
         {
             if (ed.bossState == BossState.BossState1)
             {
-                // Each stage advances only when HP lands inside its own band. A single hit that
-                // skips past a band leaves the boss in its current stage, and later hits cannot
-                // match that band.
-                if (currentHitPoints <= bossState1HP && currentHitPoints > bossState2HP)
+                // Each stage advances once HP is at or below its threshold, and the stages are
+                // checked in turn, so a single hit that skips past bands runs every stage it passed.
+                if (currentHitPoints <= bossState1HP)
                 {
                     ed.moveTo3Path();
                     if (enemyBulletChoice != null)
@@ -242,9 +241,9 @@ public class EnemyKillableListener : KillableListener
                     changeSkin(rend[0]);
                 }
             }
-            else if (ed.bossState == BossState.BossState2)
+            if (ed.bossState == BossState.BossState2)
             {
-                if (currentHitPoints <= bossState2HP && currentHitPoints > bossState3HP)
+                if (currentHitPoints <= bossState2HP)
                 {
                     ed.moveTo4Path();
                     Camera.main.GetComponent<Thinksquirrel.CShake.CameraShake>().Shake();
@@ -261,9 +260,9 @@ public class EnemyKillableListener : KillableListener
                     plane_parts[0].SetActive(false);
                 }
             }
-            else if (ed.bossState == BossState.BossState3)
+            if (ed.bossState == BossState.BossState3)
             {
-                if (currentHitPoints <= bossState3HP && currentHitPoints > bossState4HP)
+                if (currentHitPoints <= bossState3HP)
                 {
                     if (enemyBulletChoice != null)
                     {
@@ -278,7 +277,7 @@ public class EnemyKillableListener : KillableListener
                     changeSkin(rend[1]);
                 }
             }
-            else if (ed.bossState == BossState.BossState4)
+            if (ed.bossState == BossState.BossState4)
             {
                 if (currentHitPoints <= 0)
                 {

@@ -249,6 +249,11 @@ public class LevelTests : EngineTest
 		Assert.True(Fires(c, "BossShot1"));
 		foreach (var t in new[] { SMALLPLANE, MIDDLEPLANE, BOSS }) c.stopShoot(t);
 		Assert.DoesNotContain(c.GetComponentsInChildren<UbhShotCtrl>(true), s => s.gameObject.activeSelf || s.shooting);
+		c.ChoiceShot(0, SMALLPLANE);
+		c.ChoiceShot(1, BOSS); S(30);
+		c.ChoiceShot(3, BOSS);
+		c.stopShoot(SMALLPLANE); S(65);
+		Assert.True(!On(c, "SmallShot0") && !On(c, "BossShot1") && Fires(c, "BossShot3"));
 	}
 
 	[Fact] // small odds: slot 0 = no shot, slot n = pattern n-1; boss wrap
@@ -301,16 +306,19 @@ public class LevelTests : EngineTest
 		Assert.Equal(kills + 1, GameDataManager.Instance.getKillEnemiesCount());
 	}
 
-	[Fact] // boss bands include their top; a hit skipping a band keeps the stage
-	public void BossBandSkipKeepsStage()
+	[Fact] // boss bands include their top; a hit skipping bands runs each stage it passed, then death
+	public void BossBandSkipRunsEachStage()
 	{
 		var mp = Quiet();
 		var b = Spawn(Scenes.Boss, 0, -7);
 		mp.StartMove(BOSS, b, 0); S(1);
 		var states = new List<BossState>();
 		foreach (int d in new[] { 49, 1, 110, 39 }) { b.GetComponent<Killable>().TakeDamage(d); states.Add(b.GetComponent<EnemyDefinition>().bossState); }
-		Assert.Equal(new[] { BossState1, BossState2, BossState2, BossState2 }, states);
-		Assert.True(b.GetComponent<EnemyKillableListener>().plane_parts[0].activeSelf && CameraShake.shakeCount == 1);
+		Assert.Equal(new[] { BossState1, BossState2, BossState4, BossState4 }, states);
+		var parts = b.GetComponent<EnemyKillableListener>().plane_parts;
+		Assert.True(!parts[0].activeSelf && parts[1].activeSelf && CameraShake.shakeCount == 3);
+		b.GetComponent<Killable>().TakeDamage(1);
+		Assert.True(!parts[1].activeSelf && CameraShake.shakeCount == 4);
 	}
 
 	[Fact] // drops: the queue (0 rolls the odds, else none), then the odds

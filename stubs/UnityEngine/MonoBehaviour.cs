@@ -33,6 +33,7 @@ namespace UnityEngine {
 			c.Advance();
 			return c;
 		}
+		public void StopCoroutine(Coroutine routine) { routine.done = true; coroutines.Remove(routine); }
 		public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
 
 		// Invoke counts game time and goes on while the object is inactive, until cancelled or destroyed.
