@@ -101,7 +101,7 @@ public class EnemyBulletChoice : MonoBehaviour
                 else
                 {
                     // Slot 0 means no shot and slot n fires pattern n - 1. With the default
-                    // weights, 81 of 100 rolls fire nothing and 19 fire pattern 0.
+                    // weights, 80 of 100 rolls fire nothing and 20 fire pattern 0.
                     int i = RandomGetEnemyBullet(smallProbability);
                     if (i <= 0)
                     {
@@ -160,14 +160,13 @@ public class EnemyBulletChoice : MonoBehaviour
     /// </summary>
     int RandomGetEnemyBullet(int[] probability)
     {
-        // Next(100) yields 0 to 99. The upper bound is inclusive, so the first slot takes one
-        // extra value: with {80, 20}, 0 to 80 returns 0 (81 values) and 81 to 99 returns 1 (19
-        // values).
+        // Next(100) yields 0 to 99. With {80, 20}, 0 to 79 returns 0 (80 values) and 80 to 99
+        // returns 1 (20 values).
         var keyHit = rnd.Next(100);
         int sunKeyHit = 0;
         for (int i = 0; i < probability.Length; i++)
         {
-            if (keyHit >= sunKeyHit && keyHit <= sunKeyHit + probability[i])
+            if (keyHit >= sunKeyHit && keyHit < sunKeyHit + probability[i])
             {
                 return i;
             }

@@ -201,6 +201,10 @@ public class EnemyDefinition : MonoBehaviour {
                     // Restores the prefab's hit points captured in Awake, since a pooled instance
                     // may have been set to 30 by the branch above.
                     enemyKillable.hitPoints.Value = defaultHitPoint;
+                    // Each path starts at full speed with the default slowdown target, whatever a
+                    // pooled instance's last path left.
+                    SetTime = 1.0f;
+                    TargetTime = 0.85f;
                     if (isShoot) {
                         ebc.ChoiceShot(1, this.enmeyType);
                     }
@@ -524,8 +528,6 @@ public class EnemyDefinition : MonoBehaviour {
             }
         } else if(PathName == "EnemyPath5_2") {
             if(i == 0) {
-                // TargetTime set here persists for later slowdowns on this instance because it is
-                // not restored to 0.85.
                 TargetTime = 0.9f;
                 InvokeRepeating("SetSlowRotate", 0, 0.02f);
                 tempVector3.Set(0, 0, -30);
@@ -588,8 +590,7 @@ public class EnemyDefinition : MonoBehaviour {
             CancelInvoke("SetSlowRotate");
             return;
         }
-        // SetTime is shared by both ramps and is never reset in the shown code, so a later
-        // slowdown starts from wherever the previous ramp left it.
+        // SetTime is shared by both ramps and is reset to 1 when StartMove begins a path.
         SetTime -= 0.01f;
         if(SetTime <= TargetTime) {
             CancelInvoke("SetSlowRotate");

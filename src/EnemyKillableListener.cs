@@ -150,9 +150,10 @@ public class EnemyKillableListener : KillableListener
     {
         current_healthBar = null;
         gameUIController.updateScoreLabel();
-        myTransform.DOKill(false);
-        // Kill the running tweens first, then rewind so the transform returns to its start values.
+        // Rewind the running tweens first so the transform returns to their start values, then
+        // kill them.
         myTransform.DORewind(true);
+        myTransform.DOKill(false);
         if (plane_blink != null)
         {
             isBlinking = false;
@@ -337,7 +338,7 @@ public class EnemyKillableListener : KillableListener
     /// <summary>
     /// Takes the next queued value for levels 1 to 8 from the matching list on gameController and
     /// consumes it, so each kill uses the next entry. Once a list is empty, or the level is outside
-    /// 1 to 8, it rolls the base odds instead, which give 0 about 81 times in 100.
+    /// 1 to 8, it rolls the base odds instead, which give 0 80 times in 100.
     /// </summary>
     int getSupplyLevel(int level)
     {
@@ -422,8 +423,7 @@ public class EnemyKillableListener : KillableListener
     }
     /// <summary>
     /// Picks an index by cumulative percent bands over rnd.Next(100). With { 80, 20, 0 } the bands
-    /// are 0..80 and 80..100; because the upper bound is inclusive, a roll of 80 still falls in the
-    /// first band. If no band matches, index 0 is returned.
+    /// are 0..79 and 80..99. If no band matches, index 0 is returned.
     /// </summary>
     int RandomSupplyType(int[] probability)
     {
@@ -431,7 +431,7 @@ public class EnemyKillableListener : KillableListener
         int result = 0;
         for (int i = 0; i < probability.Length; i++)
         {
-            if (randomResult >= result && randomResult <= probability[i] + result)
+            if (randomResult >= result && randomResult < probability[i] + result)
             {
                 return i;
             }

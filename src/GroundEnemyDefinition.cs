@@ -89,6 +89,9 @@ public class GroundEnemyDefinition : MonoBehaviour {
 			this.behaviour.onReceiveEvent -= new ICodeBehaviour.CustomEvent(this.ICodeEventReceiver);
 		}
 
+		// A turn-on still waiting from OnBecameVisible is dropped, so an enemy that leaves the
+		// screen within 1.5 seconds stays unhittable.
+		StopAllCoroutines();
 		if (parent.activeSelf) {
 
 			StartCoroutine(changeKillableEnable (false));

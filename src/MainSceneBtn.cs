@@ -265,6 +265,7 @@ public class MainSceneBtn : MonoBehaviour {
 				isClick = false;
 				IsMoreAppShow = true;
 			} else {
+				isClick = false;
 				getPageGameObject(Singleton<GameDataManager>.Instance.getUIPageList()[Singleton<GameDataManager>.Instance.getUIPageList().Count - 1]).SetActive(false);
 				Singleton<GameDataManager>.Instance.AddPageToList(ExitPanel.name);
 				getPageGameObject(Singleton<GameDataManager>.Instance.getUIPageList()[Singleton<GameDataManager>.Instance.getUIPageList().Count - 1]).SetActive(true);

@@ -73,7 +73,8 @@ public class MobileAdsManager : MonoBehaviour {
 
 	public void HandleAdTopLoaded(object sender, System.EventArgs args)
 	{
-		bannerViewTop.Hide();
+		// The top banner is requested only by ShowBannerAds, so it shows once loaded.
+		bannerViewTop.Show();
 		print("HandleAdLoaded Top event received");
 	}
 
@@ -131,9 +132,11 @@ public class MobileAdsManager : MonoBehaviour {
 	{
 		if (bannerViewTop!=null) {
 			bannerViewTop.Destroy();
+			bannerViewTop = null;
 		}
 		if (bannerViewDown!=null) {
 			bannerViewDown.Destroy();
+			bannerViewDown = null;
 		}
 	}
 
@@ -190,14 +193,12 @@ public class MobileAdsManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Ad callbacks may arrive off the main thread, so this only sets a flag, and Update raises
-	/// InterstitialClosed on the main thread.
+	/// Ad callbacks may arrive off the main thread, so this only sets a flag, and Update requests
+	/// the next interstitial and raises InterstitialClosed on the main thread.
 	/// </summary>
 	public void HandleInterstitialClosed(object sender, System.EventArgs args)
 	{	
 		print("HandleInterstitialClosed event received");
-		IsInterstitialLoading = false;
-		RequestInterstitial();
 
 		IsInterstitialClosed=true;
 	}
@@ -258,6 +259,8 @@ public class MobileAdsManager : MonoBehaviour {
 	void Update(){
 		if (IsInterstitialClosed) {
 			IsInterstitialClosed=false;
+			IsInterstitialLoading = false;
+			RequestInterstitial();
 			if(InterstitialClosed!=null)
 				InterstitialClosed();
 		}

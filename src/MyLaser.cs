@@ -121,7 +121,7 @@ public class MyLaser : MonoBehaviour
 
 		if (currentArc == null && laserTrans.Count > 1) {
 			
-			if (globalSpaceTransform.GetComponentInChildren<ArcReactor_Arc> () == null) {
+			if (globalSpaceTransform == null || globalSpaceTransform.GetComponentInChildren<ArcReactor_Arc> () == null) {
 				GameObject go = (GameObject)Instantiate (arcPrefab);
 				currentArc = go.GetComponent<ArcReactor_Arc> ();
 				if (globalSpaceTransform != null) {

@@ -369,6 +369,12 @@ public class LevelTests : EngineTest
 		S(20);
 		Assert.True(k.enabled);
 		Assert.InRange(e.position.z, -7, -6);
+		var r = e.GetComponent<Renderer>();
+		r.enabled = false; S(1);
+		r.enabled = true; S(1);
+		r.enabled = false; S(95);
+		Assert.False(k.enabled);
+		r.enabled = true; S(1);
 		bool Shoots(string ev) { e.GetComponent<ICodeBehaviour>().SendEvent(ev, null); return gun.shooting; }
 		Assert.True(Shoots("inRange") && !Shoots("leaveRange") && Shoots("inRangePause"));
 		float z = e.position.z;

@@ -37,7 +37,7 @@ public class MenuTests : EngineTest
 		Assert.True(Menu().ScorePanel.activeSelf);
 	}
 
-	[Fact] // ad panel on the first return to the root only; at the root the more-app set, then the exit panel; Escape ignored while isClick
+	[Fact] // ad panel on the first return to the root only; at the root the more-app set, then the exit panel, which Escape closes
 	public void BackRules()
 	{
 		var m = Menu();
@@ -58,8 +58,6 @@ public class MenuTests : EngineTest
 		Escape();
 		Assert.True(m.ExitPanel.activeSelf && !m.MainPanel.activeSelf);
 		Escape();
-		Assert.True(m.ExitPanel.activeSelf);
-		m.backToPreviousPage();
 		Assert.True(m.MainPanel.activeSelf && !m.ExitPanel.activeSelf && !m.AdPanel.gameObject.activeSelf);
 		m.backToPreviousPage();
 		Assert.True(m.ExitPanel.activeSelf && !Application.quitRequested);
@@ -296,13 +294,13 @@ public class MenuTests : EngineTest
 		var shown = ads.interstitial;
 		ads.ShowInterstitialAds("startScene");
 		Assert.Equal(1, shown.shownCount);
-		Assert.True(m != null && closed == 0);
+		Assert.True(m != null && closed == 0 && ads.interstitial == shown);
 		EngineHost.Step();
 		Assert.True(m == null && closed == 1 && Find<MainSceneBtn>() != null);
 		Assert.True(ads.IsInterstitialReady && ads.interstitial != shown);
 	}
 
-	[Fact] // job 11: the bottom banner loads hidden outside the menu; the top one is requested hidden, then shown; hide and destroy
+	[Fact] // job 11: the bottom banner loads hidden outside the menu; the top one shows once loaded; hide and destroy
 	public void BannerRules()
 	{
 		Load("level1");
@@ -312,8 +310,8 @@ public class MenuTests : EngineTest
 		Assert.True(down.position == AdPosition.Bottom && !down.shown);
 		ads.ShowBannerAds(TextAnchor.UpperCenter);
 		var top = BannerView.made.Last();
-		Assert.True(top.position == AdPosition.Top && !top.shown);
-		ads.ShowBannerAds(TextAnchor.UpperCenter); ads.ShowBannerAds(TextAnchor.LowerCenter);
+		Assert.True(top.position == AdPosition.Top && top.shown);
+		ads.ShowBannerAds(TextAnchor.LowerCenter);
 		Assert.True(top.shown && down.shown);
 		ads.HideBannerAds();
 		Assert.False(top.shown || down.shown);
