@@ -338,7 +338,7 @@ public class EnemyKillableListener : KillableListener
     /// <summary>
     /// Takes the next queued value for levels 1 to 8 from the matching list on gameController and
     /// consumes it, so each kill uses the next entry. Once a list is empty, or the level is outside
-    /// 1 to 8, it rolls the base odds instead, which give 0 80 times in 100.
+    /// 1 to 8, it rolls the base odds instead, which give 0 on 80 rolls in 100.
     /// </summary>
     int getSupplyLevel(int level)
     {

@@ -311,7 +311,7 @@ public class MenuTests : EngineTest
 		ads.ShowBannerAds(TextAnchor.UpperCenter);
 		var top = BannerView.made.Last();
 		Assert.True(top.position == AdPosition.Top && top.shown);
-		ads.ShowBannerAds(TextAnchor.LowerCenter);
+		ads.ShowBannerAds(TextAnchor.UpperCenter); ads.ShowBannerAds(TextAnchor.LowerCenter);
 		Assert.True(top.shown && down.shown);
 		ads.HideBannerAds();
 		Assert.False(top.shown || down.shown);
