@@ -432,7 +432,7 @@ public class EnemyDefinition : MonoBehaviour {
             tempVector3.Set(0, 0, 15);
             ChildTransform.DOLocalRotate(tempVector3, 1, RotateMode.Fast);
         } else if (i == 1) {
-            tempVector3.Set(0, 0, -15); ;
+            tempVector3.Set(0, 0, -15);
             ChildTransform.DOLocalRotate(tempVector3, 2, RotateMode.Fast);
         } else if (i == 2) {
             tempVector3.Set(0, 0, 15);

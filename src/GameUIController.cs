@@ -49,7 +49,7 @@ public class GameUIController : MonoBehaviour {
 		// Widens the view on screens narrower than a 0.6 width/height ratio and narrows it on
 		// wider ones. A 1080x1920 portrait screen has a ratio of 0.5625, so the FOV grows by 3.75%
 		// (60 becomes 62.25).
-		Camera.main.fieldOfView += ( 0.6f - ((float)Screen.width / (float)Screen.height)) * Camera.main.fieldOfView;
+		Camera.main.fieldOfView += ( 0.6f - ((float)Screen.width / Screen.height)) * Camera.main.fieldOfView;
 		initInterstitialAD ();
 	}
 

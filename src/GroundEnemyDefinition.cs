@@ -44,7 +44,7 @@ public class GroundEnemyDefinition : MonoBehaviour {
 		if (behaviour != null) {
 
 			// Subscribed only while visible, so an off-screen enemy ignores range events.
-			this.behaviour.onReceiveEvent += new ICodeBehaviour.CustomEvent(this.ICodeEventReceiver);
+			this.behaviour.onReceiveEvent += ICodeEventReceiver;
 		}
 
 
@@ -84,9 +84,9 @@ public class GroundEnemyDefinition : MonoBehaviour {
 
 		if (behaviour != null) {
 			behaviour.SetNode ("Idle");
-			// A new delegate with the same target and method removes the one added in
-			// OnBecameVisible, so repeated visibility changes do not stack handlers.
-			this.behaviour.onReceiveEvent -= new ICodeBehaviour.CustomEvent(this.ICodeEventReceiver);
+			// Removing the same method drops the handler added in OnBecameVisible, so repeated
+			// visibility changes do not stack handlers.
+			this.behaviour.onReceiveEvent -= ICodeEventReceiver;
 		}
 
 		// A turn-on still waiting from OnBecameVisible is dropped, so an enemy that leaves the

@@ -122,7 +122,7 @@ public class MyLaser : MonoBehaviour
 		if (currentArc == null && laserTrans.Count > 1) {
 			
 			if (globalSpaceTransform == null || globalSpaceTransform.GetComponentInChildren<ArcReactor_Arc> () == null) {
-				GameObject go = (GameObject)Instantiate (arcPrefab);
+				GameObject go = Instantiate (arcPrefab);
 				currentArc = go.GetComponent<ArcReactor_Arc> ();
 				if (globalSpaceTransform != null) {
 					go.transform.parent = globalSpaceTransform;

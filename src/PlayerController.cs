@@ -56,8 +56,7 @@ public class PlayerController : MonoBehaviour
             Invoke("InitPlayerStatus", 2f);
         }
         // Scales zMin by 800 / Screen.height, e.g. on a 1600 px screen a zMin of -4 becomes -2.
-        float scaleFactor2 = defaultHeight / Screen.height;
-        boundary.zMin *= scaleFactor2;
+        boundary.zMin *= defaultHeight / Screen.height;
         isRelatively = GameDataManager.Instance.getCtrlType();
         // The handler is removed in OnDestroy so the static event does not call a destroyed
         // player.

@@ -16,12 +16,8 @@ namespace ICode.Actions.Array
 		{
 			base.OnEnter();
 			
-			var values = array.Value;
-			
 			// The array returned by ArrayUtility.Add holds the new item and replaces array.Value.
-			values = ArrayUtility.Add(values, variable.GetValue());
-			
-			array.Value = values;
+			array.Value = ArrayUtility.Add(array.Value, variable.GetValue());
 			
 			Finish();
 		}

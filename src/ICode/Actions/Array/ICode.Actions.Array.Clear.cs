@@ -14,7 +14,7 @@ namespace ICode.Actions.Array
 			base.OnEnter();
 
 			// Resets every element to its default value; the length stays the same.
-			System.Array.Clear (array.Value as System.Array, 0, array.Value.Length);
+			System.Array.Clear (array.Value, 0, array.Value.Length);
 			
 			Finish();
 		}
