@@ -25,7 +25,7 @@ public class ICodeActionsTests : EngineTest
 		return b;
 	}
 
-	// Job 32: Array actions
+	// Array actions
 	[Fact]
 	public void ArrayActionsEditAndReadTheArray()
 	{
@@ -49,7 +49,7 @@ public class ICodeActionsTests : EngineTest
 		Assert.Equal(new object[5], a.Value);
 	}
 
-	// Job 32 branches: GetLength without everyFrame keeps the length at entry; GetElement out of range throws
+	// GetLength without everyFrame keeps the length at entry; GetElement out of range throws
 	[Fact]
 	public void ArrayLengthOnceAndIndexOutOfRange()
 	{
@@ -65,7 +65,7 @@ public class ICodeActionsTests : EngineTest
 		Assert.Throws<IndexOutOfRangeException>(() => m.SetNode("bad"));
 	}
 
-	// Job 33: Animator actions and proxies
+	// Animator actions and proxies
 	[Fact]
 	public void AnimatorActionsSetModeAndPlaybackAndProxiesPassCallbacks()
 	{
@@ -90,7 +90,7 @@ public class ICodeActionsTests : EngineTest
 		Assert.True(moved);
 	}
 
-	// Job 34: Application actions
+	// Application actions
 	[Fact]
 	public void ApplicationActionsStoreNoProLicenseAndOpenUrl()
 	{
@@ -100,7 +100,7 @@ public class ICodeActionsTests : EngineTest
 		Assert.Equal(new[] { "market://details?id=x" }, Application.openedURLs);
 	}
 
-	// Job 35: AudioSource actions
+	// AudioSource actions
 	[Fact]
 	public void AudioSourceActionsChangeTheSource()
 	{
@@ -132,7 +132,7 @@ public class ICodeActionsTests : EngineTest
 		Assert.False(src.isPlaying);
 	}
 
-	// Job 36: SetEnabled, DestroyChildren, GetMainCamera, FadeIn
+	// SetEnabled, DestroyChildren, GetMainCamera, FadeIn
 	[Fact]
 	public void BehaviourGameObjectAndCameraActions()
 	{
@@ -181,7 +181,7 @@ public class ICodeActionsTests : EngineTest
 		Assert.Empty(GUI.drawn);
 	}
 
-	// Job 36 branches: GetMainCamera skips an IsNone store and stores null without a MainCamera; SetEnabled without the component
+	// GetMainCamera skips an IsNone store and stores null without a MainCamera; SetEnabled without the component
 	[Fact]
 	public void MainCameraNoneAndMissingComponent()
 	{

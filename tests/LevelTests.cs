@@ -44,7 +44,7 @@ public class LevelTests : EngineTest
 	}
 	static void Pick(GameObject s) { Spawn(s, 0, 8).SendMessage("OnTriggerEnter", Find<PlayerController>().GetComponent<Collider>()); }
 
-	[Fact] // job 12
+	[Fact]
 	public void FlyingThePlane()
 	{
 		Load("level1"); S(120);
@@ -77,7 +77,7 @@ public class LevelTests : EngineTest
 		Assert.Equal(new[] { 0, 0, 0, 1.8f, 1.8f, 1.8f }, Flames().Skip(2));
 	}
 
-	[Fact] // job 13
+	[Fact]
 	public void Weapons()
 	{
 		PlayerPrefs.SetInt("BulletType", 1);
@@ -121,7 +121,7 @@ public class LevelTests : EngineTest
 		Assert.Equal(3, p.bulletLevel);
 	}
 
-	[Fact] // job 14
+	[Fact]
 	public void Laser()
 	{
 		PlayerPrefs.SetInt("BulletType", 2);
@@ -159,7 +159,7 @@ public class LevelTests : EngineTest
 		Assert.Equal(20, b.GetComponent<Killable>().currentHitPoints);
 	}
 
-	[Fact] // job 15
+	[Fact]
 	public void EnemyFlight()
 	{
 		Load("level1");
@@ -231,7 +231,7 @@ public class LevelTests : EngineTest
 		Assert.True(!sat.gameObject.activeSelf && end.x == 2 && end.z > -6.1f && end.z <= -6);
 	}
 
-	[Fact] // job 16
+	[Fact]
 	public void EnemyFire()
 	{
 		Quiet();
@@ -272,7 +272,7 @@ public class LevelTests : EngineTest
 		Assert.True(Fires(c, "SmallShot1") && !On(c, "SmallShot0") && Fires(c, "BossShot3") && !On(c, "BossShot0"));
 	}
 
-	[Fact] // job 17
+	[Fact]
 	public void EnemyHitAndDeath()
 	{
 		var mp = Quiet();
@@ -339,7 +339,7 @@ public class LevelTests : EngineTest
 		Assert.Equal(new[] { "BombSupply", "LaserSupply" }, Object.FindObjectsOfType<SupplyController>().Select(s => s.name).Distinct().OrderBy(n => n));
 	}
 
-	[Fact] // job 18
+	[Fact]
 	public void GroundEnemies()
 	{
 		Load("level1");
@@ -384,7 +384,7 @@ public class LevelTests : EngineTest
 		Assert.False(e.gameObject.activeSelf);
 	}
 
-	[Fact] // job 19
+	[Fact]
 	public void TheGround()
 	{
 		Load("level1");

@@ -19,7 +19,7 @@ public class MenuTests : EngineTest
 	static void AssertMarket(string package) { Assert.Equal("android.content.Intent(android.intent.action.VIEW, android.net.Uri.parse(market://details?id=" + package + "))", AndroidJavaObject.startedActivities.Last().ToString()); }
 	static string Locks(MainSceneBtn m) { return string.Concat(m.stageLock.Select(s => s.activeSelf ? "X" : "o")); }
 
-	[Fact] // job 1
+	[Fact]
 	public void ButtonsPushPagesBackPopsAndTheTopPageComesBack()
 	{
 		var m = Menu();
@@ -65,7 +65,7 @@ public class MenuTests : EngineTest
 		Assert.True(Application.quitRequested);
 	}
 
-	[Fact] // job 2
+	[Fact]
 	public void StagesOpenUpToTheUnlockedStageOrAllInDebug()
 	{
 		Assert.Equal("oXXXXXXXX", Locks(Menu()));
@@ -78,7 +78,7 @@ public class MenuTests : EngineTest
 		Assert.Equal("ooooooooo", Locks(Find<MainSceneBtn>()));
 	}
 
-	[Fact] // job 3
+	[Fact]
 	public void SoundAndMusicButtonsAndTheSavedSetting()
 	{
 		var m = Menu();
@@ -116,7 +116,7 @@ public class MenuTests : EngineTest
 	}
 	static string Tops(MainSceneBtn m) { return string.Join(" ", m.scoresUILabel.Select(l => l.text)); }
 
-	[Fact] // job 4; a run holds one top total, its latest, until leaving a level ends the run
+	[Fact] // a run holds one top total, its latest, until leaving a level ends the run
 	public void ScorePageShowsTopTotalsThisRunAndEachLevelsLastAndBest()
 	{
 		var m = LoseLevel(Menu(), "1", 1200);
@@ -132,7 +132,7 @@ public class MenuTests : EngineTest
 		Assert.Equal("1700 300 0 0 0", Tops(LoseLevel(ExitLevel(m, "3"), "1", 300)));
 	}
 
-	[Fact] // job 5
+	[Fact]
 	public void ChoosingALevelLoadsTheLoaderThenTheLevelAndPlayAgainReloadsIt()
 	{
 		Menu().levelButtonClicked("3");
@@ -146,7 +146,7 @@ public class MenuTests : EngineTest
 		Assert.Equal("level2", Scene);
 	}
 
-	[Fact] // job 6
+	[Fact]
 	public void MoreShareProAndRateReachTheStoreAndTheShareSheet()
 	{
 		var m = Menu();
@@ -172,7 +172,7 @@ public class MenuTests : EngineTest
 		return Find<MainSceneBtn>();
 	}
 
-	[Fact] // job 6: the rate prompt on a return from an odd level left, until "never"
+	[Fact] // the rate prompt on a return from an odd level left, until "never"
 	public void RatePromptRules()
 	{
 		Assert.False(LoseLevel(Menu(), "1", 0).RatePanel.activeSelf);
@@ -187,7 +187,7 @@ public class MenuTests : EngineTest
 		Assert.False(m.RatePanel.activeSelf || ExitLevel(m, "3").RatePanel.activeSelf);
 	}
 
-	[Fact] // job 7
+	[Fact]
 	public void RenameWritesTheNameUnderTheGlobalPanelAndResetClearsTheInput()
 	{
 		var m = Menu();
@@ -201,7 +201,7 @@ public class MenuTests : EngineTest
 		Assert.Equal("Ace", m.GlobalPanel.GetComponentInChildren<UILabel>().text);
 	}
 
-	[Fact] // job 8
+	[Fact]
 	public void MoreAppsListTheSpritesSlideInOpenTheirMarketPageAndSlideOut()
 	{
 		var m = Menu();
@@ -222,7 +222,7 @@ public class MenuTests : EngineTest
 
 	static string Dots(MorePanelController more) { return string.Join(" ", more.dotToggles.Select(d => d.onState.activeSelf == d.offState.activeSelf ? "?" : d.onState.activeSelf ? "on" : "off")); }
 
-	[Fact] // job 9
+	[Fact]
 	public void MorePanelDotsFollowTheCentredPageAndContentOpensTheMarket()
 	{
 		Menu();
@@ -239,7 +239,7 @@ public class MenuTests : EngineTest
 		Assert.False(more.MorePanel.activeSelf);
 	}
 
-	[Fact] // job 9: an id beyond 10 opens nothing; a page name that is not a number throws
+	[Fact] // an id beyond 10 opens nothing; a page name that is not a number throws
 	public void MorePanelIdsOutOfRangeAndNotNumbers()
 	{
 		Menu();
@@ -250,7 +250,7 @@ public class MenuTests : EngineTest
 		Assert.Throws<FormatException>(() => more.MoreUICenter.onCenter(new GameObject("page")));
 	}
 
-	[Fact] // job 10
+	[Fact]
 	public void SignInSwapsTheButtonsAndOpensLeaderboardAndAchievements()
 	{
 		var m = Menu();
@@ -270,7 +270,7 @@ public class MenuTests : EngineTest
 		Assert.True(!g.LoginButton.activeSelf && g.LogoutButton.activeSelf);
 	}
 
-	[Fact] // job 10: a failed sign-in leaves the login button and opens nothing
+	[Fact] // a failed sign-in leaves the login button and opens nothing
 	public void FailedSignInLeavesTheLoginButton()
 	{
 		PlayGamesPlatform.failSignIn = true;
@@ -282,7 +282,7 @@ public class MenuTests : EngineTest
 		Assert.Equal(0, PlayGamesPlatform.Instance.achievementsUIShown);
 	}
 
-	[Fact] // job 11
+	[Fact]
 	public void MenuShowsTheBottomBannerAndAnInterstitialBeforeTheNextScene()
 	{
 		var m = Menu();
@@ -300,7 +300,7 @@ public class MenuTests : EngineTest
 		Assert.True(ads.IsInterstitialReady && ads.interstitial != shown);
 	}
 
-	[Fact] // job 11: the bottom banner loads hidden outside the menu; the top one shows once loaded; hide and destroy
+	[Fact] // the bottom banner loads hidden outside the menu; the top one shows once loaded; hide and destroy
 	public void BannerRules()
 	{
 		Load("level1");
@@ -319,7 +319,7 @@ public class MenuTests : EngineTest
 		Assert.True(top.destroyed && down.destroyed);
 	}
 
-	[Fact] // job 11: no interstitial → the video, then the scene whatever its result; neither → the scene at once; no scene → stays
+	[Fact] // no interstitial → the video, then the scene whatever its result; neither → the scene at once; no scene → stays
 	public void InterstitialFallsBackToVideoThenToLoadingAtOnce()
 	{
 		Menu();
@@ -343,7 +343,7 @@ public class MenuTests : EngineTest
 		Assert.True(m != null && ads.IsInterstitialReady);
 	}
 
-	[Fact] // job 11: a request while one is loading is refused until 600 s of game time passed; a failed load frees it; ShowInterstitial shows or requests
+	[Fact] // a request while one is loading is refused until 600 s of game time passed; a failed load frees it; ShowInterstitial shows or requests
 	public void InterstitialRequestGuard()
 	{
 		Menu();

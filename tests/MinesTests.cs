@@ -27,7 +27,7 @@ public class MinesTests : EngineTest
 
 	static Collision2D Hit(GameObject g) { return new Collision2D { collider = g.GetComponent<Collider2D>() }; }
 
-	[Fact] // job 27
+	[Fact]
 	public void ChainMineDriftsLungesTicksAndBlastsThePlayer()
 	{
 		MasterAudio.playedSounds.Clear();
@@ -67,7 +67,7 @@ public class MinesTests : EngineTest
 		Assert.Equal(2, MasterAudio.playedSounds.Count(s => s == "MineTick"));
 	}
 
-	[Fact] // job 27: the mine waits for a PlayerParent, and spares a player who left the blast
+	[Fact] // the mine waits for a PlayerParent, and spares a player who left the blast
 	public void ChainMineWaitsForThePlayerAndMissesWhenItLeft()
 	{
 		ChainMine mine = null;
@@ -91,7 +91,7 @@ public class MinesTests : EngineTest
 		Assert.False(mine.gameObject.activeSelf);
 	}
 
-	[Fact] // job 28
+	[Fact]
 	public void PlayerAnimMovesAndTurnsCappedInsideTheField()
 	{
 		PlayerAnim p = null;
@@ -146,7 +146,7 @@ public class MinesTests : EngineTest
 		return mine;
 	}
 
-	[Fact] // job 29
+	[Fact]
 	public void TrackMineClosesInDetonatesAndHitsThePlayer()
 	{
 		var mine = Track(6, out _);
@@ -169,7 +169,7 @@ public class MinesTests : EngineTest
 		Assert.True(mine == null);
 	}
 
-	[Fact] // job 29: contact damage only when allowed and only on the Player; an escaped player is missed by the blast
+	[Fact] // contact damage only when allowed and only on the Player; an escaped player is missed by the blast
 	public void TrackMineContactAndEscape()
 	{
 		var mine = Track(1, out var player);
@@ -210,7 +210,7 @@ public class MinesTests : EngineTest
 		return b;
 	}
 
-	[Fact] // job 30
+	[Fact]
 	public void BulletBurstFiresARingAndHitsThePlayer()
 	{
 		var b = Burst(out var ps);
@@ -228,7 +228,7 @@ public class MinesTests : EngineTest
 		Assert.Equal(1, hits);
 	}
 
-	[Fact] // job 30: FireAndDestroy detaches, fires and goes after the bullets' lifetime; a non-player hit raises nothing
+	[Fact] // FireAndDestroy detaches, fires and goes after the bullets' lifetime; a non-player hit raises nothing
 	public void BulletBurstFireAndDestroyAndMiss()
 	{
 		var b = Burst(out var ps);
@@ -248,7 +248,7 @@ public class MinesTests : EngineTest
 		Assert.True(b == null);
 	}
 
-	[Fact] // job 31
+	[Fact]
 	public void RepeaterSnapsBackEveryRepeatDistance()
 	{
 		Repeater r = null;

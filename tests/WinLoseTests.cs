@@ -33,7 +33,7 @@ public class WinLoseTests : EngineTest
 	static void Until(Func<bool> done, int max = 1500) { for (int i = 0; i < max && !done(); i++) EngineHost.Step(); Assert.True(done()); }
 	static Dictionary<string, double> SignIn() { PlayGamesPlatform.Activate(); Social.localUser.Authenticate(ok => { }); return PlayGamesPlatform.Instance.progress; }
 
-	[Fact] // job 20; also the bonus drain steps (10000 above 100000, 1000 above 10000, 100 above 1000, else 10)
+	[Fact] // the bonus drain steps too (10000 above 100000, 1000 above 10000, 100 above 1000, else 10)
 	public void WinningUnlocksCountsTheBonusStoresTheScoreAndLeaves()
 	{
 		Play(1);
@@ -94,7 +94,7 @@ public class WinLoseTests : EngineTest
 		Assert.DoesNotContain("ACHIEVEMENT_ID_STAGE_5_WITHOUT_DESTROY", got.Keys);
 	}
 
-	[Fact] // job 21
+	[Fact]
 	public void DyingOffersTheReviveThenLivesRunOutToTheLosePanel()
 	{
 		Play(1, true);
@@ -162,7 +162,7 @@ public class WinLoseTests : EngineTest
 		}
 	}
 
-	[Fact] // job 22
+	[Fact]
 	public void PauseResumeSoundMusicSettingsAndExit()
 	{
 		var got = SignIn();
@@ -259,7 +259,7 @@ public class WinLoseTests : EngineTest
 		Assert.Equal(0, ad.shownCount);
 	}
 
-	[Fact] // job 23
+	[Fact]
 	public void BombHitsEveryEnemyAndASupplyRefillsTheSlot()
 	{
 		Play(1);
@@ -296,7 +296,7 @@ public class WinLoseTests : EngineTest
 		Assert.All(ui.boomSlot, s => Assert.True(On(s)));
 	}
 
-	[Fact] // job 24
+	[Fact]
 	public void SecondWaveDropsSatellitesThatFallAndDespawn()
 	{
 		Play(1);
@@ -315,7 +315,7 @@ public class WinLoseTests : EngineTest
 		Assert.Equal(-6, z, 1);
 	}
 
-	[Fact] // job 25
+	[Fact]
 	public void HeadsUpDisplay()
 	{
 		Play(1);
@@ -356,7 +356,7 @@ public class WinLoseTests : EngineTest
 		Assert.Contains("market://details?id=com.example.game.shooter", AndroidJavaObject.startedActivities.Single().ToString());
 	}
 
-	[Fact] // job 26
+	[Fact]
 	public void Effects()
 	{
 		Play(1, false, 2);
